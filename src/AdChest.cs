@@ -1,0 +1,62 @@
+public class AdChest : LockedChest {
+    public UnityEngine.GameObject text;
+    public TMPro.TextMeshPro textMesh;
+    public AdChest() {
+    }
+    public void Init(UnityEngine.Vector2 position) {
+        GameController.instance.map.AddSpawned(this);
+        myTransform.position = (UnityEngine.Vector3)position;
+        sprite.color = UnityEngine.Color.white;
+        ((UnityEngine.Behaviour)collider).enabled = true;
+        usable = false;
+        text.SetActive(false);
+        textMesh.text = GameController.instance.lang.Translate(Definitions.kWatchAdOpen);
+    }
+    public override void Interact(ItemAsset item) {
+        if (usable) {
+            MyAnalytics.LogClick("AdChestOpen", "Ad");
+            Disable();
+            AdManager.instance.ShowAdWithCallback(new System.Action(Open));
+        }
+    }
+    private void Open() {
+        GameController.instance.adPromo.AdChestOpened();
+        text.SetActive(false);
+        anim.SetTrigger(Definitions.anim_Open);
+        base.Invoke("Reward", 0.5f);
+    }
+    protected override System.Collections.IEnumerator GenerateLoot() {
+        int loot = itemAsset.minDrop;
+        int zoneId = GameController.instance.map.myCurrentZone;
+        itemAsset.drops.lootTable.rdsCount = loot;
+        System.Collections.Generic.IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
+        while (((System.Collections.IEnumerator)enumerator).MoveNext()) {
+            RDSItem obj = (object)enumerator.Current as RDSItem;
+            if ((UnityEngine.Object)obj.ItemAssetId.prefab != (UnityEngine.Object)null) {
+                GameController.instance.dropManager.DropItem(myTransform.position, UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
+            }
+            if (!burst) {
+                yield return delay;
+            }
+        }
+        yield return saveWait;
+        GameController.instance.Save();
+    }
+    private void Disable() {
+        usable = false;
+        ((UnityEngine.Behaviour)collider).enabled = false;
+        text.SetActive(false);
+    }
+    private void OnTriggerEnter2D(UnityEngine.Collider2D col) {
+        if (((UnityEngine.Component)col).gameObject.layer == Definitions.kPlayerLayer) {
+            usable = true;
+            text.SetActive(true);
+        }
+    }
+    private void OnTriggerExit2D(UnityEngine.Collider2D col) {
+        if (((UnityEngine.Component)col).gameObject.layer == Definitions.kPlayerLayer) {
+            usable = false;
+            text.SetActive(false);
+        }
+    }
+}

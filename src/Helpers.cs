@@ -1,0 +1,22 @@
+public class Helpers : UnityEngine.MonoBehaviour {
+    public Helpers() {
+    }
+    public static double GetTimeStamp() {
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+        System.TimeSpan elapsed = System.DateTime.UtcNow.ToUniversalTime() - epoch;
+        return System.Math.Floor(elapsed.TotalSeconds);
+    }
+    public static System.DateTime ConvertFromUnixTimestamp(double timestamp) {
+        return new System.DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(timestamp);
+    }
+    public static double ConvertToUnixTimestamp(System.DateTime date) {
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+        return System.Math.Floor((date.ToUniversalTime() - epoch).TotalSeconds);
+    }
+    public static UnityEngine.Bounds OrthographicBounds() {
+        float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float height = UnityEngine.Camera.main.orthographicSize * 2f;
+        UnityEngine.Bounds bounds = new UnityEngine.Bounds(((UnityEngine.Component)UnityEngine.Camera.main).transform.position, new UnityEngine.Vector3(height * aspect, height, 0f));
+        return bounds;
+    }
+}

@@ -1,0 +1,38 @@
+public class HostPortal : Objects {
+    private int zone;
+    public TMPro.TextMeshPro title;
+    public HostPortal() {
+    }
+    private void Awake() {
+        Disable();
+    }
+    public override bool TakeHit(int hit) {
+        Enter();
+        return true;
+    }
+    public void CheckHostForPortal() {
+        for (int i = 0; i < PhotonNetwork.otherPlayers.Length; i++) {
+            PhotonPlayer player = PhotonNetwork.otherPlayers[i];
+            if (player.isMasterClient) {
+                if ((int)(object)player.customProperties[(object)"zone"] != -1) {
+                    zone = (int)(object)player.customProperties[(object)"zone"];
+                    base.gameObject.SetActive(true);
+                    title.text = ((object)player.customProperties[(object)"nickname"]).ToString();
+                } else {
+                    zone = -1;
+                    Disable();
+                }
+            }
+        }
+    }
+    private void Enter() {
+        if (zone != -1) {
+            GameController.instance.map.Zone(zone).Init(true);
+            GameController.instance.Save();
+        }
+        Disable();
+    }
+    public void Disable() {
+        base.gameObject.SetActive(false);
+    }
+}

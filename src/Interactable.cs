@@ -1,0 +1,6 @@
+public class Interactable : UnityEngine.MonoBehaviour {
+    public Interactable() {
+    }
+    public virtual void Interact(ItemAsset item) {
+    }
+}

@@ -1,0 +1,123 @@
+public class ItemDrop : Objects {
+    private UnityEngine.Rigidbody2D rigid;
+    private bool localDrop;
+    private UnityEngine.Vector2 dropForce;
+    public bool lootable = true;
+    protected int quantity = 1;
+    public ItemDrop() {
+    }
+    protected override void Setup() {
+        rigid = base.GetComponent<UnityEngine.Rigidbody2D>();
+        ((UnityEngine.Behaviour)collider).enabled = false;
+        sprite.sprite = itemAsset.sprite;
+    }
+    private void OnTriggerEnter2D(UnityEngine.Collider2D other) {
+        if (lootable && ((UnityEngine.Component)other).gameObject.layer == Definitions.kPlayerLayer) {
+            if (localDrop || PhotonNetwork.offlineMode) {
+                if (localDrop) {
+                    if ((UnityEngine.Object)((UnityEngine.Component)other).gameObject == (UnityEngine.Object)((UnityEngine.Component)GameController.instance.player).gameObject) {
+                        RpcLoot(((UnityEngine.Component)other).transform.position, -1);
+                    }
+                } else {
+                    RpcLoot(((UnityEngine.Component)other).transform.position, -1);
+                }
+            } else if (PhotonNetwork.isMasterClient) {
+                ((UnityEngine.Behaviour)collider).enabled = false;
+                photonView.RPC("RpcLoot", PhotonTargets.All, new object[]{((UnityEngine.Component)other).transform.position, ((UnityEngine.Component)other).GetComponent<PlayerController>().NetID});
+            }
+        }
+    }
+    public void Init(UnityEngine.Vector3 start, int xForce, int yForce, int quantity = 1, int zone = 0, bool localDrop = false) {
+        if (zone == -1) {
+            GameController.instance.map.AddSpawned(this);
+        } else {
+            GameController.instance.map.Zone(zone).AddSpawned(this);
+        }
+        this.localDrop = localDrop;
+        ((UnityEngine.Behaviour)collider).enabled = false;
+        sprite.color = UnityEngine.Color.white;
+        start.z = -5f;
+        this.quantity = quantity;
+        myTransform.position = start;
+        dropForce.x = xForce;
+        dropForce.y = yForce;
+        rigid.AddForce(dropForce);
+        MovementEffects.Timing.RunCoroutine(_Lootable(), base.GetInstanceID().ToString());
+        if (!localDrop && !PhotonNetwork.offlineMode) {
+            photonView.RPC("RpcInit", PhotonTargets.Others, new object[]{start, xForce, yForce, quantity});
+        }
+    }
+    [PunRPC]
+    private void RpcInit(UnityEngine.Vector3 start, int xForce, int yForce, int quantity) {
+        start.z = -5f;
+        myTransform.position = start;
+        this.quantity = quantity;
+        dropForce.x = xForce;
+        dropForce.y = yForce;
+        rigid.AddForce(dropForce);
+    }
+    private System.Collections.Generic.IEnumerator<float> _Lootable() {
+        float time = 0f;
+        while (time < 1f) {
+            time += UnityEngine.Time.deltaTime;
+            yield return 0f;
+        }
+        ((UnityEngine.Behaviour)collider).enabled = true;
+    }
+    [PunRPC]
+    protected virtual void RpcLoot(UnityEngine.Vector3 pos, int playerId) {
+        try {
+            if (playerId == -1 || GameController.instance.player.NetID == playerId) {
+                if (GameController.instance.hud.inventory.AddToInventory(itemAsset, quantity, false)) {
+                    GameController.instance.sound.PlaySfx(itemAsset.lootSound);
+                    DG.Tweening.ShortcutExtensions43.DOFade(sprite, 0.5f, 0.5f);
+                    if (playerId == -1) {
+                        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), new DG.Tweening.TweenCallback(Remove));
+                    } else {
+                        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), new DG.Tweening.TweenCallback(DoNetworkRemove));
+                    }
+                    ((UnityEngine.Behaviour)collider).enabled = false;
+                } else {
+                    GameController.instance.hud.message.Show(Definitions.kInventoryFullText, true);
+                    if (!localDrop) {
+                        if (PhotonNetwork.isMasterClient) {
+                            RpcEnableCollider();
+                        } else {
+                            photonView.RPC("RpcEnableCollider", PhotonTargets.MasterClient, new object[0]);
+                            rigid.AddForce(dropForce);
+                        }
+                    }
+                }
+            } else {
+                DG.Tweening.ShortcutExtensions43.DOFade(sprite, 0f, 0.5f);
+                DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false);
+            }
+        } catch (System.Exception) {
+            throw new System.NullReferenceException("item drop fail?");
+        }
+    }
+    [PunRPC]
+    private void RpcEnableCollider() {
+        DG.Tweening.ShortcutExtensions.DOComplete((UnityEngine.Component)sprite, false);
+        DG.Tweening.ShortcutExtensions.DOComplete((UnityEngine.Component)myTransform, false);
+        rigid.AddForce(dropForce);
+        sprite.color = UnityEngine.Color.white;
+        MovementEffects.Timing.RunCoroutine(_Lootable(), base.GetInstanceID().ToString());
+    }
+    protected void DoNetworkRemove() {
+        if (PhotonNetwork.isMasterClient) {
+            NetworkRemove();
+        } else {
+            photonView.RPC("NetworkRemove", PhotonTargets.MasterClient, new object[0]);
+        }
+    }
+    [PunRPC]
+    private void NetworkRemove() {
+        PhotonNetwork.Destroy(base.gameObject);
+    }
+    private void OnDisable() {
+        MovementEffects.Timing.KillCoroutines(base.GetInstanceID().ToString());
+        DG.Tweening.ShortcutExtensions.DOKill((UnityEngine.Component)sprite, false);
+        DG.Tweening.ShortcutExtensions.DOKill((UnityEngine.Component)myTransform, false);
+    }
+}

@@ -1,0 +1,82 @@
+public class LockedChest : Objects {
+    public ItemAsset requiredKey;
+    protected bool usable;
+    protected UnityEngine.Animator anim;
+    public bool burst = true;
+    protected UnityEngine.WaitForSeconds saveWait = new UnityEngine.WaitForSeconds(5f);
+    protected UnityEngine.WaitForSeconds delay = new UnityEngine.WaitForSeconds(0.05f);
+    public LockedChest() {
+    }
+    protected override void Setup() {
+        anim = base.GetComponentInChildren<UnityEngine.Animator>();
+        sprite.color = UnityEngine.Color.white;
+        ((UnityEngine.Behaviour)collider).enabled = true;
+        usable = true;
+    }
+    public override bool TakeHit(int dmg) {
+        if (usable && (UnityEngine.Object)requiredKey == (UnityEngine.Object)null) {
+            Open();
+            return true;
+        }
+        return false;
+    }
+    public override void Interact(ItemAsset item) {
+        if (usable) {
+            if ((UnityEngine.Object)requiredKey == (UnityEngine.Object)null || (UnityEngine.Object)item == (UnityEngine.Object)requiredKey) {
+                if ((UnityEngine.Object)requiredKey != (UnityEngine.Object)null) {
+                    GameController.instance.hud.inventory.RemoveItems(item.id, 1);
+                }
+                Open();
+            } else {
+                GameController.instance.hud.message.Show(GameController.instance.lang.Translate(Definitions.kNeedText).Replace("%s", requiredKey.Title), true);
+                DG.Tweening.ShortcutExtensions.DOShakePosition(spriteTransform, 0.25f, 0.25f, 10, 90f, false, true);
+            }
+        }
+    }
+    private void Open() {
+        usable = false;
+        MyAnalytics.LogClick(base.name, "LockedChest");
+        anim.SetTrigger(Definitions.anim_Open);
+        base.Invoke("Reward", 0.5f);
+    }
+    protected void Reward() {
+        base.StartCoroutine(GenerateLoot());
+    }
+    protected virtual System.Collections.IEnumerator GenerateLoot() {
+        bool hacker = GameController.fingHacker;
+        int loot = itemAsset.minDrop;
+        int zoneId = GameController.instance.map.myCurrentZone;
+        itemAsset.drops.lootTable.rdsCount = (UnityEngine.Object)requiredKey == (UnityEngine.Object)null ? UnityEngine.Random.Range(1, 6) : loot;
+        if (hacker) {
+            MyAnalytics.LogSuccess("hacker locked chest override");
+            itemAsset.drops.lootTable.rdsCount = 1;
+        }
+        System.Collections.Generic.IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
+        while (((System.Collections.IEnumerator)enumerator).MoveNext()) {
+            RDSItem obj = (object)enumerator.Current as RDSItem;
+            if ((UnityEngine.Object)obj.ItemAssetId.prefab != (UnityEngine.Object)null) {
+                if (!hacker || (int)obj.ItemAssetId.rarity > 500) {
+                    GameController.instance.dropManager.DropItem(myTransform.position, UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
+                }
+            }
+            if (!burst) {
+                yield return delay;
+            }
+        }
+        yield return saveWait;
+        if ((UnityEngine.Object)requiredKey != (UnityEngine.Object)null) {
+            Reset();
+        }
+        GameController.instance.Save();
+    }
+    protected void Reset() {
+        anim.SetTrigger(Definitions.anim_Idle);
+        if ((UnityEngine.Object)requiredKey != (UnityEngine.Object)null) {
+            usable = true;
+        }
+    }
+    private void Disable() {
+        usable = false;
+        ((UnityEngine.Behaviour)collider).enabled = false;
+    }
+}

@@ -1,0 +1,97 @@
+public class PlayerIndicator : UnityEngine.MonoBehaviour {
+    public UnityEngine.Transform target;
+    public PlayerController player;
+    public UnityEngine.UI.Image frame;
+    public UnityEngine.UI.Image image;
+    public PhotonPlayer photonPlayer;
+    private UnityEngine.RectTransform myTransform;
+    private float x;
+    private float y;
+    public float xM;
+    public float yM;
+    private UnityEngine.Vector2 pos;
+    private UnityEngine.Vector2 posNormalize;
+    private bool hidden;
+    private float interval;
+    public PlayerIndicator() {
+    }
+    private void Start() {
+        myTransform = base.GetComponent<UnityEngine.RectTransform>();
+        x = GameController.instance.hud.canvasRect.sizeDelta.x / 2f - 17f;
+        y = GameController.instance.hud.canvasRect.sizeDelta.y / 2f - 17f;
+        ((UnityEngine.Behaviour)frame).enabled = true;
+        ((UnityEngine.Behaviour)image).enabled = true;
+    }
+    private void Update() {
+        if ((UnityEngine.Object)target == (UnityEngine.Object)null || (UnityEngine.Object)player == (UnityEngine.Object)null) {
+            MakeActive(false);
+            return;
+        }
+        interval += UnityEngine.Time.deltaTime;
+        if (interval < 0.5f) {
+            return;
+        }
+        interval = 0f;
+        UnityEngine.Vector2 offset = (UnityEngine.Vector2)(target.position - player.Position);
+        bool centeredX = false;
+        bool centeredY = false;
+        if (offset.x < -xM) {
+            pos.x = -1f;
+        } else if (offset.x > xM) {
+            pos.x = 1f;
+        } else {
+            centeredX = true;
+        }
+        if (offset.y < -yM) {
+            pos.y = -1f;
+        } else if (offset.y > yM) {
+            pos.y = 1f;
+        } else {
+            if (centeredX) {
+                DG.Tweening.ShortcutExtensions46.DOFade(frame, 0f, 0.15f);
+                DG.Tweening.ShortcutExtensions46.DOFade(image, 0f, 0.15f);
+                hidden = true;
+                return;
+            }
+            centeredY = true;
+        }
+        if (centeredX || centeredY) {
+            UnityEngine.Vector2 direction = offset.normalized;
+            if (centeredX) {
+                pos.x = direction.x * 2.5f;
+                if (pos.x < -1f) {
+                    pos.x = -1f;
+                } else if (pos.x > 1f) {
+                    pos.x = 1f;
+                }
+            }
+            if (centeredY) {
+                pos.y = direction.y * 2.5f;
+                if (pos.y < -1f) {
+                    pos.y = -1f;
+                } else if (pos.y > 1f) {
+                    pos.y = 1f;
+                }
+            }
+        }
+        if (hidden) {
+            hidden = false;
+            DG.Tweening.ShortcutExtensions46.DOFade(frame, 1f, 0.15f);
+            DG.Tweening.ShortcutExtensions46.DOFade(image, 1f, 0.15f);
+        }
+        pos.x *= x;
+        pos.y *= y;
+        DG.Tweening.ShortcutExtensions46.DOAnchorPos(myTransform, pos, 0.25f, false);
+        if ((int)(object)photonPlayer.customProperties[(object)"dead"] == 1) {
+            DG.Tweening.ShortcutExtensions.DOShakeScale((UnityEngine.Transform)myTransform, 0.35f, 1f, 10, 90f, true);
+        }
+    }
+    public void MakeActive(bool active) {
+        base.gameObject.SetActive(active);
+    }
+    public bool IsActive {
+        get {
+            return base.gameObject.activeInHierarchy;
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections;
+
+public class ServerCheck : MonoBehaviour {
+
+	public string url = "http://www.examplestudio.example/app/check.php?a=survival2";
+	public static double TS;
+	public static bool UPDATED;
+	public static float SERVERVER;
+	public static bool NEEDUPDATE;
+
+	WaitForSeconds retry = new WaitForSeconds(120f);
+
+	void Awake() {
+		UPDATED = false;
+		// Placeholder timestamp that stays in use until the server answers.
+		TS = 1072574834;
+		StartCoroutine(Check());
+	}
+
+	IEnumerator Check(){
+		WWW hs_get = new WWW(url);
+		yield return hs_get;
+		if(hs_get.error != null){
+			// Failures and empty replies retry every 120 s through a fresh coroutine, with no
+			// limit.
+			yield return retry;
+			StartCoroutine(Check());
+		}else{
+			if(hs_get.text.Length > 0 && hs_get.text != string.Empty){
+
+                // Expects "timestamp,version,flag"; the flag equal to 1 means an update is needed.
+                string[] rows = hs_get.text.Split(",".ToCharArray()); ;
+                TS = int.Parse(rows[0]);
+                SERVERVER = float.Parse(rows[1]);
+                NEEDUPDATE = int.Parse(rows[2]) == 1;
+				UPDATED = true;
+			}else{
+				yield return retry;
+				StartCoroutine(Check());
+			}
+		}
+	}
+}
