@@ -110,6 +110,13 @@ public class Resource : Objects
 		sprite.DOFade(0.0f, 0.5f).OnComplete(Sent);
 	}
 
+	/// <summary>
+	/// Returns the faded node to its pool.
+	/// </summary>
+	void Sent(){
+		base.Remove();
+	}
+
 	void OnEnable(){
 		alive = true;
 	}

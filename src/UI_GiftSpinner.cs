@@ -85,9 +85,9 @@ public class UI_GiftSpinner : MonoBehaviour
             return;
         }
         DateTime curr = Helpers.ConvertFromUnixTimestamp(ServerCheck.TS);
-        // The free spin is offered only when server time is one to four days after local UTC;
-        // otherwise it is logged once per session and a flag is saved.
-        if (DateTime.UtcNow.AddDays(1) > curr || curr.AddDays(-4) > DateTime.UtcNow)
+        // A local clock more than a day ahead of the server or more than four days behind it is
+        // logged once per session and a flag is saved; no free spin is offered then.
+        if (DateTime.UtcNow > curr.AddDays(1) || curr.AddDays(-4) > DateTime.UtcNow)
         {
             GameController.instance.hud.freeSpinButton.SetActive(false);
             if (!logged)

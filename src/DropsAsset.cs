@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DropsAsset : ScriptableObject
+{
+	public rds.RDSTable lootTable;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelTrapAsset : ScriptableObject
+{
+	public int id;
+	public GameObject prefab;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class Receipe
+{
+	public ItemAsset itemAsset;
+	public int quantity;
+}
