@@ -51,6 +51,7 @@ public static partial class Scene
         var block = Thing("Block", forestZone.transform, 4, 0, 1);
         block.layer = Definitions.kBlockTrap;
         block.AddComponent<Trap>().itemAsset = blockAsset;
+        blockAsset.prefab = block;
         var arenaZone = ZoneAt<SurvivalZoneController>("Arena", map.transform, arena, 200);
         arenaZone.enemies = new[] { dinoAsset, slimeAsset };
         arenaZone.enemySpots = new[] { new Vector2(8, 0), new Vector2(11, 0) };
@@ -76,6 +77,7 @@ public static partial class Scene
         var ad = Thing("AdChest", town.transform, -6, 3, 1);
         adChest = ad.AddComponent<AdChest>();
         adChest.itemAsset = adChestAsset;
+        adChestAsset.prefab = ad;
         adChest.text = Node("Text", ad.transform, false);
         adChest.textMesh = adChest.text.AddComponent<TextMeshPro>();
         var adPromo = Node("AdPromo", town.transform, false).AddComponent<AdPromo>();

@@ -80,23 +80,33 @@ namespace Host
 
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        /// <summary>A name or a path "a/b/c" (the last names of the object's path); the first active match.</summary>
+        /// <summary>A name or a path "a/b/c" (the last names of the object's path); the first active match, or with "#k" the k-th (as "screen" numbers same-named objects).</summary>
         public static GameObject Find(string path)
         {
+            int rank = 0, mark = path.LastIndexOf('#');
+            if (mark > 0 && int.TryParse(path.Substring(mark + 1), out rank)) path = path.Substring(0, mark);
             var parts = path.Split('/');
-            foreach (var go in Engine.All())
+            var named = Engine.All().Where(g => g.activeInHierarchy && g.name == parts[parts.Length - 1]).ToList();
+            for (int k = 0; k < named.Count; k++)
             {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-                var t = go.transform;
+                var t = named[k].transform;
                 bool match = true;
                 for (int i = parts.Length - 2; i >= 0 && match; i--)
                 {
                     t = t.parent;
                     match = t != null && t.name == parts[i];
                 }
-                if (match) return go;
+                if (match && (rank == 0 || k + 1 == rank)) return named[k];
             }
-            throw new ArgumentException("no active object " + path);
+            throw new ArgumentException("no active object " + path + (rank > 0 ? "#" + rank : ""));
+        }
+
+        /// <summary>The name "screen" shows: with "#k" when several active objects share it and it can be clicked or typed into.</summary>
+        static string Shown(GameObject go)
+        {
+            if (!go.components.Any(c => c is Button || c is InputField || (c is MonoBehaviour && c.GetType().Assembly != typeof(Console).Assembly))) return go.name;
+            var named = Engine.All().Where(g => g.activeInHierarchy && g.name == go.name).ToList();
+            return named.Count > 1 ? go.name + "#" + (named.IndexOf(go) + 1) : go.name;
         }
 
         /// <summary>Without a method: a button's click. With one: the method on the object's behaviours.</summary>
@@ -107,8 +117,8 @@ namespace Host
             {
                 var button = go.GetComponent<Button>();
                 if (button == null) throw new ArgumentException(args[0] + " is no button");
-                if (button.interactable) button.onClick.Invoke();
-                else Log.Write(args[0] + " is not interactable");
+                if (!button.interactable) Log.Write(args[0] + " is not interactable");
+                else try { button.onClick.Invoke(); } catch (Exception e) { Log.Exception(e); }
                 return;
             }
             var values = args.Skip(2).ToArray();
@@ -176,7 +186,7 @@ namespace Host
                     if (!go.activeInHierarchy || (UiRoot != null && IsUnder(go.transform, UiRoot))) continue;
                     if (Vector2.Distance(go.transform.position, focus.position) > Near) continue;
                     var info = Describe(go);
-                    if (info != null) sb.AppendLine("  " + go.name + " " + go.transform.position + (info.Length > 0 ? " " + info : ""));
+                    if (info != null) sb.AppendLine("  " + Shown(go) + " " + go.transform.position + (info.Length > 0 ? " " + info : ""));
                 }
             }
             return sb.ToString().TrimEnd();
@@ -198,7 +208,7 @@ namespace Host
             foreach (var child in t.children.ToArray())
                 if (!(shown != null && child.name == "Text" && t.GetComponent<Button>() != null)) inner.AddRange(Panel(child));
             if (shown == null && inner.Count == 0) return lines;
-            lines.Add(t.name + (shown ?? ":"));
+            lines.Add((shown != null ? Shown(t.gameObject) : t.name) + (shown ?? ":"));
             lines.AddRange(inner.Select(l => "  " + l));
             return lines;
         }

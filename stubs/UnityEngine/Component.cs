@@ -11,6 +11,8 @@ namespace UnityEngine
         [NoCopy] internal GameObject go;
 
         public GameObject gameObject { get { return go; } internal set { go = value; } }
+        /// <summary>A component's name is its object's name.</summary>
+        public override string name { get { return go == null ? base.name : go.name; } set { go.name = value; } }
         public Transform transform { get { return go.transform; } }
         public string tag { get { return go.tag; } }
 

@@ -12,7 +12,8 @@ namespace UnityEngine
         readonly int id = ++nextId;
         internal bool destroyed;
 
-        public string name { get; set; }
+        string objectName;
+        public virtual string name { get { return objectName; } set { objectName = value; } }
 
         public int GetInstanceID() { return id; }
 
@@ -141,7 +142,6 @@ namespace UnityEngine
 
         static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
-            dst.name = src.name;
             foreach (var f in SerializedFields(src.GetType()))
                 f.SetValue(dst, Remap(f.GetValue(src), map));
         }
