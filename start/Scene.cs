@@ -39,6 +39,7 @@ public static partial class Scene
         Host.Console.UiRoot = game.hud.transform;
         Host.Console.Focus = () => game.player == null ? null : game.player.transform;
         Host.Console.Describe = Describe;
+        Host.Engine.Tick += PrintMessages;
         root.SetActive(true);
         return game;
     }
@@ -127,12 +128,28 @@ public static partial class Scene
         return asset;
     }
 
+    static readonly Dictionary<UI_MessageItem, string> shown = new Dictionary<UI_MessageItem, string>();
+
+    /// <summary>Prints each notice as it appears.</summary>
+    static void PrintMessages()
+    {
+        var active = game.hud.message.container.GetComponentsInChildren<UI_MessageItem>();
+        foreach (var item in active)
+        {
+            if (!shown.TryGetValue(item, out var last) || last != item.text.text) Host.Log.Write("[message] " + item.text.text);
+            shown[item] = item.text.text;
+        }
+        foreach (var item in shown.Keys.Except(active).ToList()) shown.Remove(item);
+    }
+
     /// <summary>What "screen" tells about a world object: hit points and state for the game's objects; null for scenery.</summary>
     static string Describe(GameObject go)
     {
         var player = go.GetComponent<PlayerController>();
+        if (player != null && !player.PhotonView.isMine)
+            return "player " + player.PhotonView.owner.name + " (remote)" + (player.dead ? " dead" : "");
         if (player != null)
-            return "player hp " + player.Stats.currentHP + "/" + player.Stats.MaxHP + (player.dead ? " dead" : "") + (player.PhotonView.isMine ? "" : " (remote)");
+            return "player hp " + player.Stats.currentHP + "/" + player.Stats.MaxHP + (player.dead ? " dead" : "");
         var unit = go.GetComponent<Unit>();
         if (unit is Npc npc) return "npc " + npc.npcName;
         if (unit != null)

@@ -46,7 +46,7 @@ public static partial class Scene
         forestZone.resources = new[] { tree, rock };
         forestZone.resourceSpots = new[] { new Vector2(2, 0), new Vector2(-2, 0) };
         var trapAsset = Asset<LevelTrapAsset>("Spikes", t => { t.id = 501; t.prefab = LevelTrapPrefab(); });
-        var spikes = Thing("Spikes", forestZone.transform, -1, 6, 1);
+        var spikes = Thing("Spikes", town.transform, 15, 6, 1);
         spikes.AddComponent<LevelTraps>().asset = trapAsset;
         var block = Thing("Block", forestZone.transform, 4, 0, 1);
         block.layer = Definitions.kBlockTrap;
