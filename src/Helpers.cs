@@ -7,7 +7,7 @@ public class Helpers : UnityEngine.MonoBehaviour {
         return System.Math.Floor(elapsed.TotalSeconds);
     }
     public static System.DateTime ConvertFromUnixTimestamp(double timestamp) {
-        return new System.DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(timestamp);
+        return new System.DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(timestamp);
     }
     public static double ConvertToUnixTimestamp(System.DateTime date) {
         System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);

@@ -881,7 +881,7 @@ public class InventoryManager : MonoBehaviour
 
 	private void UnequipEquipmentSlot(int slotIndex)
 	{
-		equipmentSlot[slotIndex].UpdateSlot(null);
+		equipmentSlot[slotIndex].ClearSlot();
 		GameController.instance.sound.PlaySfx(Sfx.coin);
 
 		GameController.instance.player.EquipItem(equipmentSlot[slotIndex].slotType, null, slotIndex);

@@ -184,7 +184,11 @@ public class PlayerController : Photon.MonoBehaviour
 			}
 			else if (resource != null)
 			{
-				resource.Harvest(weapon);
+				// A wrong tool gets no word from the node itself, so the player is told what it needs.
+				if (!resource.Harvest(weapon) && resource.alive && (weapon == null || weapon.type != resource.itemAsset.toolType))
+				{
+					GameController.instance.hud.message.Show(GameController.instance.lang.Translate(Definitions.kNeedText).Replace("%s", GameController.instance.lang.Translate(resource.itemAsset.toolType.ToString())), false);
+				}
 			}
 			else if (obj != null)
 			{
@@ -359,7 +363,7 @@ public class PlayerController : Photon.MonoBehaviour
 
 	void UpdateBars()
 	{
-		GameController.instance.hud.hp.UpdateBar(stats.currentHP, stats.MaxHP);
+		GameController.instance.hud.hp.UpdateBar(Mathf.Max(0, stats.currentHP), stats.MaxHP);
 		GameController.instance.hud.mp.UpdateBar(stats.currentMP, stats.MaxMP);
 		GameController.instance.hud.stamina.UpdateBar(stats.currentStamina, stats.MaxStamina);
 	}

@@ -85,6 +85,7 @@ public class UI_Gameover : MonoBehaviour
         {
             this.score.text = score.ToString();
         }
+        adReviveButton.SetActive(AdManager.instance.AdIsReady());
         menuButtonText.text = GameController.instance.lang.Translate("Leave Game");
         alpha.color = Definitions.m_FadedBlack;
         alpha.enabled = true;

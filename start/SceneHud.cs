@@ -31,6 +31,12 @@ public static partial class Scene
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
+    /// <summary>Labels of a panel, made inside the part of it that opens and closes.</summary>
+    static void Labels(object target, Transform parent, params string[] fields)
+    {
+        foreach (var field in fields) Set(target, field, Label(field, parent));
+    }
+
     static void Menu(Transform canvas, HudController hud)
     {
         var go = Node("Menu", canvas);
@@ -39,6 +45,7 @@ public static partial class Scene
         var create = go.AddComponent<UI_CharacterCreate>();
         hud.characterCreate = create;
         create.races = races;
+        create.freeRaces = 2;
         Set(menu, "uicharacterCreation", create);
 
         var main = Panel("MainMenu", go.transform);
@@ -108,6 +115,7 @@ public static partial class Scene
         Set(menu, "startGameButton", Button("StartGame", multi.transform, "Start Game", menu.StartGame));
         Set(menu, "disconnectButton", Button("Disconnect", multi.transform, "Disconnect", menu.Disconnect));
         Button("LeaveRoom", multi.transform, "Leave Room", menu.LeaveRoom);
+        Button("Back", multi.transform, "Back", menu.Disconnect);
         var toggle = Button("PrivateToggle", multi.transform, null, null);
         var privacy = toggle.AddComponent<UI_PrivateToggle>();
         privacy.text = toggle.AddComponent<TextMeshProUGUI>();
@@ -123,7 +131,7 @@ public static partial class Scene
         Set(menu, "hideFriendsList", Button("HideFriends", multi.transform, "Hide", menu.HideFriendsList));
         Set(menu, "refreshFriends", Button("RefreshFriends", multi.transform, "Refresh", game.networkManager.FindFriends));
         Set(menu, "addFriendButton", Button("AddFriend", multi.transform, "Add Friend", menu.ShowAddFriend));
-        var add = Panel("AddFriendPanel", multi.transform);
+        var add = Panel("AddFriendPanel", multi.transform, false);
         Label("Info", add.transform, "Add players from the room list");
         Button("Close", add.transform, "Close", menu.HideAddFriend);
         Set(menu, "addFriendPanel", add);
@@ -195,11 +203,13 @@ public static partial class Scene
         Button("Combine", menuItems.transform, "Combine", hud.ShowCombine);
 
         hud.charInfo = Node("CharacterInfo", inventoryHUD.transform).AddComponent<UI_CharacterInfo>();
+        hud.charInfo.mainContainer = Panel("CharacterPanel", hud.charInfo.transform);
+        Labels(hud.charInfo, hud.charInfo.mainContainer.transform, "nickname", "hpText", "mpText", "staminaText", "damageText", "defenseText");
         var crafting = Node("Crafting", inventoryHUD.transform).AddComponent<CraftingManager>();
         hud.crafting = crafting;
         crafting.mainContainer = Panel("CraftingPanel", crafting.transform);
         crafting.weaponsTab = Panel("Weapons", crafting.mainContainer.transform);
-        crafting.itemsTab = Panel("Items", crafting.mainContainer.transform);
+        crafting.itemsTab = Panel("Items", crafting.mainContainer.transform, false);
         CraftSlot(crafting.weaponsTab.transform, bowRecipe, 0);
         CraftSlot(crafting.itemsTab.transform, ringRecipe, 0);
         Button("WeaponsTab", crafting.mainContainer.transform, "Weapons", crafting.ShowWeapons);
@@ -225,6 +235,7 @@ public static partial class Scene
         foreach (CombineTier tier in System.Enum.GetValues(typeof(CombineTier)))
             Button("Book" + tier, combine.mainContainer.transform, tier.ToString(), () => hud.ShowComboBook(tier));
         combine.recipeBook = Panel("RecipeBook", combine.mainContainer.transform, false);
+        Labels(combine, combine.recipeBook.transform, "bookTitle", "bookRecipes");
         Button("CloseBook", combine.recipeBook.transform, "Close", combine.HideRecipeList);
 
         var sell = Node("SellScreen", inventoryHUD.transform).AddComponent<UI_SellScreen>();
@@ -291,6 +302,8 @@ public static partial class Scene
         var talk = Node("Conversation", canvas).AddComponent<UI_Conversation>();
         hud.conversation = talk;
         talk.mainContainer = Panel("Dialog", talk.transform);
+        Labels(talk, talk.mainContainer.transform, "nameText", "dialogText");
+        talk.portrait = Node("portrait", talk.mainContainer.transform).AddComponent<Animator>();
         Button("Next", talk.mainContainer.transform, "Next", talk.Next);
 
         hud.uiIap = Iap(canvas);
@@ -316,7 +329,8 @@ public static partial class Scene
         hud.loading = Panel("Loading", canvas);
         Label("Text", hud.loading.transform, "Loading...");
         hud.transition = Picture("Transition", canvas);
-        hud.flash = Picture("Flash", canvas);
+        hud.flash = Picture("Flash", canvas, Art("Flash"));
+        hud.flash.gameObject.SetActive(false);
     }
 
     static UI_ItemInfo InfoPanel(string name, Transform canvas)
@@ -368,6 +382,7 @@ public static partial class Scene
         iap.confirmPanel = Panel("ConfirmPanel", main);
         var confirm = Button("Confirm", iap.confirmPanel.transform, "Buy", null);
         iap.confirmButton = confirm.GetComponent<Button>();
+        Labels(iap, iap.confirmPanel.transform, "confirmTitle", "confirmDesc", "confirmStats_Dmg", "confirmStats_Def", "confirmStats_MATk", "confirmStats_Hp", "confirmStats_Mp", "confirmStats_Sta");
         iap.itemiap = IapList((potion, 2, 0, 0, 3), (arrows, 0, 10, 0, 50), (key, 0, 0, 2, 1));
         iap.equipItemiap = IapList((card, 10, 0, 0, 1));
         iap.helmItemiap = IapList((helm, 5, 0, 0, 1));
@@ -487,7 +502,9 @@ public static partial class Scene
     static GameObject IndicatorPrefab()
     {
         var go = Prefab("Indicator");
-        go.AddComponent<PlayerIndicator>();
+        var indicator = go.AddComponent<PlayerIndicator>();
+        indicator.frame = Picture("frame", go.transform, Art("IndicatorFrame"));
+        indicator.image = Picture("image", go.transform, Art("IndicatorFace"));
         return go;
     }
 }

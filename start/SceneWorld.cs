@@ -5,9 +5,13 @@ using UnityEngine;
 public static partial class Scene
 {
     static AdChest adChest;
+    /// <summary>The revive area's layer, which touches players only (the project's collision matrix).</summary>
+    const int ReviveLayer = 12;
 
     static void World(Transform root)
     {
+        for (int layer = 0; layer < 32; layer++)
+            if (layer != Definitions.kPlayerLayer) Physics2D.IgnoreLayerCollision(ReviveLayer, layer);
         FastPoolManager.CreatePool(Definitions.kDmgTextPoolId, DamageTextPrefab());
         FastPoolManager.CreatePool((int)DeathEffect.Smoke, EffectPrefab("Smoke"));
         FastPoolManager.CreatePool((int)DeathEffect.Sparkle, EffectPrefab("Sparkle"));
@@ -38,7 +42,7 @@ public static partial class Scene
         elder.errorDialog = new[] { "You carry too much for the arena." };
 
         var forest = Asset<ZoneAsset>("Forest", z => { z.zoneId = 0; z.zoneTitle = "Forest"; z.desc = "Trees, rocks and slimes"; z.zoneImage = Art("Forest"); z.portalSprite = Art("ForestPortal"); z.closeOnUse = true; });
-        var arena = Asset<ZoneAsset>("Arena", z => { z.zoneId = 1; z.zoneTitle = "Arena"; z.zoneImage = Art("Arena"); z.portalSprite = Art("ArenaPortal"); z.survival = true; z.closeOnUse = true; z.npcOwner = elder; z.cost = 2; z.costAsset = token; z.itemLimit = 8; });
+        var arena = Asset<ZoneAsset>("Arena", z => { z.zoneId = 1; z.zoneTitle = "Arena"; z.zoneImage = Art("Arena"); z.portalSprite = Art("ArenaPortal"); z.survival = true; z.closeOnUse = true; z.npcOwner = elder; z.cost = 20; z.costAsset = coin; z.itemLimit = 8; });
 
         var forestZone = ZoneAt<Zone>("Forest", map.transform, forest, 100);
         forestZone.enemies = new[] { slimeAsset, chargerAsset };
@@ -251,6 +255,7 @@ public static partial class Scene
         typeof(PlayerSprite).GetField("spriteTransform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(sprite, body.transform);
         player.playerSprite = sprite;
         var revive = Node("Resurrect", go.transform, false);
+        revive.layer = ReviveLayer;
         revive.SetActive(false);
         revive.AddComponent<CircleCollider2D>().radius = 1f;
         player.resurrect = revive.AddComponent<PlayerResurrect>();

@@ -40,6 +40,12 @@ public static class PhotonNetwork
         get { return offline; }
         set
         {
+            // As in PUN, offline mode cannot start while still connected (a disconnect completes one frame later).
+            if (value && online)
+            {
+                Host.Log.Write("[network] can't start offline mode while connected");
+                return;
+            }
             offline = value;
             local.ID = value ? 1 : -1;
         }
@@ -92,13 +98,21 @@ public static class PhotonNetwork
         return true;
     }
 
+    /// <summary>Leaves the room (OnLeftRoom) and disconnects one frame later (OnDisconnectedFromPhoton).</summary>
     public static void Disconnect()
     {
         if (!online) return;
-        LeaveCurrentRoom();
-        online = false;
-        Host.Log.Write("[network] disconnected");
-        Send("OnDisconnectedFromPhoton");
+        if (local.room != null)
+        {
+            LeaveCurrentRoom();
+            Send("OnLeftRoom");
+        }
+        Host.Engine.NextFrame(() =>
+        {
+            online = false;
+            Host.Log.Write("[network] disconnected");
+            Host.Engine.Broadcast("OnDisconnectedFromPhoton");
+        });
     }
 
     public static bool JoinLobby()

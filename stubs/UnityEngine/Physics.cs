@@ -63,6 +63,17 @@ namespace UnityEngine
     public class Physics2D
     {
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        /// <summary>The project's layer collision matrix: pairs of layers that never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) ignored.Add(pair);
+            else ignored.Remove(pair);
+        }
+
+        static bool Ignored(int a, int b) { return ignored.Contains(a < b ? (a, b) : (b, a)); }
 
         static IEnumerable<Collider2D> Live(int layerMask)
         {
@@ -118,7 +129,8 @@ namespace UnityEngine
                     var (a, bodyA) = live[i];
                     var (b, bodyB) = live[j];
                     // Colliders of one body never trigger each other; a pair needs a body on one side.
-                    if (a.gameObject == b.gameObject || (bodyA != null && bodyA == bodyB) || (bodyA == null && bodyB == null) || !a.Overlaps(b)) continue;
+                    if (a.gameObject == b.gameObject || (bodyA != null && bodyA == bodyB) || (bodyA == null && bodyB == null)
+                        || Ignored(a.gameObject.layer, b.gameObject.layer) || !a.Overlaps(b)) continue;
                     now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList())
