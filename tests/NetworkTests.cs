@@ -104,7 +104,7 @@ public class NetworkTests
     public void The_game_ends_when_the_last_living_player_leaves_the_dead()
     {
         var game = Bob();
-        // u3 is dead, u2 alive; we die in the forest and step away from the enemies (whose touch revives).
+        // u3 is dead, u2 alive; we die in the forest and step away from the enemies.
         game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;peer join u3 Cy 0;peer set u3 dead 1;wait 1.5;click StartGame;wait 2;"
             + ServicesTests.DieInForest + "move Player(Clone) 140 0;wait 2;screen;peer leave u2;wait 1;screen");
         var before = Screens(game)[0];
@@ -116,6 +116,16 @@ public class NetworkTests
         game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;peer set u2 dead 1;wait 1.5;click StartGame;wait 2;" + ServicesTests.DieInForest + "screen");
         Assert.Contains("[rpc to others] Player(Clone).RPCGameOver()", game.Output);
         Assert.Contains("Gameover:", game.Screen);
+    }
+
+    [Fact]
+    public void A_teammate_standing_by_revives_a_dead_player_after_a_count_of_three()
+    {
+        var game = Bob();
+        game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;" + ServicesTests.DieInForest
+            + "move Player(Clone) 140 0;move Player(u2) 139.5 0;wait 1;screen;wait 3;screen");
+        Assert.Contains("counter (140, 0, 0) \"2\"", Screens(game)[0]);
+        Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", game.Screen);
     }
 
     [Fact]
