@@ -10,7 +10,7 @@ public class Unit : Objects
 {
 	public UnitAsset unit;
 	protected int hp;
-	protected UnityEngine.Rigidbody2D rigid;
+	protected Rigidbody2D rigid;
 	[SerializeField]
 	protected Animator anim;
 

@@ -149,7 +149,7 @@ public static partial class Scene
         if (player != null && !player.PhotonView.isMine)
             return "player " + player.PhotonView.owner.name + " (remote)" + (player.dead ? " dead" : "");
         if (player != null)
-            return "player hp " + player.Stats.currentHP + "/" + player.Stats.MaxHP + (player.dead ? " dead" : "");
+            return "player hp " + Mathf.Max(0, player.Stats.currentHP) + "/" + player.Stats.MaxHP + (player.dead ? " dead" : "");
         var unit = go.GetComponent<Unit>();
         if (unit is Npc npc) return "npc " + npc.npcName;
         if (unit != null)
