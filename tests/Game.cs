@@ -31,6 +31,9 @@ public sealed class Game
         return Output;
     }
 
+    /// <summary>A run's output cut at each "screen": [0] is what came before the first.</summary>
+    public static string[] Screens(string output) => output.Split("== screen at");
+
     /// <summary>The last "screen" of the last run.</summary>
     public string Screen
     {

@@ -12,7 +12,7 @@ public class GoodsTests
         game.Save(20, Gems);
         game.Play(Game.Solo + ";screen;click GemStore;click ItemsTab;click IapItem(Clone)#1;click Confirm;click IAPPanel/Close;screen;"
             + "move Player(Clone) -6 3;click Attack;wait 2;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("Gems (button) \"20\"", s[1]);
         Assert.Contains("Gems (button) \"18\"", s[2]);
         Assert.Contains("[ad] shown", game.Output);
@@ -41,7 +41,7 @@ public class GoodsTests
     {
         var game = new Game().Hero("Bob", 0, (4, 1));
         game.Play(Game.Solo + ";click FreeSpin;screen;click Spin;wait 10;screen;click WatchAd;click Spin;wait 10;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("Gift0 [", s[1]);
         Assert.Contains("Spin \"Spin\" (button)", s[1]);
         Assert.Contains("WatchAd \"Spin again (ad)\" (button)", s[2]);
@@ -59,7 +59,7 @@ public class GoodsTests
         var game = new Game().Hero("Bob", 0, (4, 1), (16, 1));
         game.Play(Game.Solo + ";move Player(Clone) 6 3;" + Moves.Hold(0) + ";click Attack;screen;" + Moves.Hold(1) + ";click Attack;wait 3;screen;"
             + "move Player(Clone) 9 3;click Attack;wait 3;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("Message(Clone) \"Need Key\"", s[1]);
         Assert.Contains("itemImage [Key]", s[1]);
         Assert.Contains("LockedChest {LockedChest: Chest}", game.Output);
@@ -73,7 +73,7 @@ public class GoodsTests
     {
         var game = new Game().Hero("Bob", 0, (16, 1));
         game.Play(Game.Solo + ";move Player(Clone) 6 3;" + Moves.Hold(0) + ";click Attack;wait 0.6;screen;move Player(Clone) -6 3;click Attack;wait 0.6;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Equal(2, Regex.Matches(s[1], "Drop_.*Clone\\)\\S* \\([4-8]").Count);
         Assert.Equal(3, Regex.Matches(s[2], "Drop_.*Clone\\)\\S* \\(-[4-8]").Count);
     }
@@ -84,7 +84,7 @@ public class GoodsTests
         var game = new Game().Hero("Bob", 0, (4, 1), (14, 3));
         game.Play(Game.Solo + ";click Bag;click MenuItems/Crafting;click BowRecipe;screen;click Workbench;click WorkbenchSlot(Clone)#1;screen;"
             + "click InventoryHUD/Close;click Bag;click MenuItems/Combine;click Slots/Slot_1 Down;click CombineSlot0 Enter;click Slots/Slot_1 Up;click BookTier2;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("Material0 \"Wood - 3\"", s[1]);
         Assert.Contains("Material1 \"Arrows - 10\"", s[1]);
         Assert.Contains("title \"Shield\"", s[2]);

@@ -96,7 +96,7 @@ public class InventoryTests
         Assert.Contains("hpText \"HP 25\"", game.Screen);
         Assert.Contains("defenseText \"DEF +1\"", game.Screen);
 
-        var s = Drive.Screens(game.Play(Bag + "screen;" + Drive.Drag("HelmSlot", "Slots/Slot_3") + "click Character;screen"));
+        var s = Game.Screens(game.Play(Bag + "screen;" + Drive.Drag("HelmSlot", "Slots/Slot_3") + "click Character;screen"));
         Assert.Contains("HelmSlot:\n        itemImage [Helm]", s[1]);        // reloaded
         Assert.Contains("player hp 25/25", s[1]);
         Assert.DoesNotContain("HelmSlot", s[2]);
@@ -111,7 +111,7 @@ public class InventoryTests
         var game = new Game().Hero("Bob", 0, (4, 1), (9, 1), (11, 1));
         game.Play(Bag + Drive.Drag("Slots/Slot_0", "HelmSlot") + Drive.Drag("Slots/Slot_1", "ArmorSlot") + "screen;"
             + Drive.Drag("Slots/Slot_2", "RingSlot#1") + "wait 6;screen");
-        var s = Drive.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.DoesNotContain("Equip: Sword", game.Output);
         Assert.Contains("Slot_0:\n        itemImage [Sword]", s[1]);
         Assert.DoesNotContain("HelmSlot", s[1]);
@@ -165,7 +165,4 @@ static class Drive
 
     /// <summary>Drag and drop: press on a slot, enter the target, release on the slot it started from.</summary>
     public static string Drag(string from, string to) => $"click {from} Down;click {to} Enter;click {from} Up;";
-
-    /// <summary>The "screen" outputs of a run; [1] is the first.</summary>
-    public static string[] Screens(string output) => output.Split("== screen at");
 }

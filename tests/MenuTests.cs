@@ -7,7 +7,7 @@ public class MenuTests
     public void Start_and_main_menu()
     {
         var game = new Game();
-        var s = Drive.Screens(game.Play("screen;click Options;screen;click OptionsPanel/Close;wait 0.5;click Quit;screen;click No;click Play;screen;click Back;screen",
+        var s = Game.Screens(game.Play("screen;click Options;screen;click OptionsPanel/Close;wait 0.5;click Quit;screen;click No;click Play;screen;click Back;screen",
             "--language", "ChineseTraditional"));
         Assert.Matches("UID \"UID: \\d{8}\"", s[1]);
         Assert.Contains("Play \"開始\" (button)", s[1]);                 // labels translated at start
@@ -26,7 +26,7 @@ public class MenuTests
     {
         var game = new Game();
         game.Play("click Play;click Slot1;screen;type Nickname Alice;click Create;screen");
-        var s = Drive.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("CharacterCreation", s[1]);
         Assert.Contains("Solo \"Solo\" (button)", s[2]);
         Assert.DoesNotContain("Continue", s[2]);
@@ -34,7 +34,7 @@ public class MenuTests
         Assert.Equal(0, game.Load<int>("hero1.es?tag=race"));
 
         game.Save(3f, "character.es?tag=survival1_pSlot1");   // a saved arena run
-        s = Drive.Screens(game.Play("click Play;screen;click Slot1;screen"));
+        s = Game.Screens(game.Play("click Play;screen;click Slot1;screen"));
         Assert.Contains("Slot1 (button) \"Alice\"", s[1]);
         Assert.Contains("Continue \"Continue\" (button)", s[2]);
         Assert.DoesNotContain("Solo", s[2]);
@@ -62,7 +62,7 @@ public class MenuTests
     {
         var game = new Game().Hero("Bob", 0, (4, 1));
         game.Save(new InventoryItem { assetId = 8, quantity = 1 }, "character.es?tag=equipSlot_0_pSlot0");
-        var s = Drive.Screens(game.Play(Game.Solo + ";screen;click Bag;screen"));
+        var s = Game.Screens(game.Play(Game.Solo + ";screen;click Bag;screen"));
         Assert.DoesNotContain("Menu:", s[1]);
         Assert.Contains("Attack \"Attack\" (button)", s[1]);
         Assert.Contains("Player(Clone) (0, 0, 0) player hp 25/25", s[1]);   // in town, helm's +5 HP

@@ -10,7 +10,7 @@ public class ShopTests
     public void Selling()
     {
         var game = new Game().Hero("Bob", 0, (1, 25), (15, 15));
-        var s = Drive.Screens(game.Play(Game.Solo + ";click Sell;click Slots/Slot_1 Down;click Slots/Slot_1 Up;screen;"
+        var s = Game.Screens(game.Play(Game.Solo + ";click Sell;click Slots/Slot_1 Down;click Slots/Slot_1 Up;screen;"
             + Drive.Drag("Slots/Slot_1", "SellSlot") + "click InventoryHUD/Close;" + Drive.Leave));
         Assert.Contains("SellPanel:\n        Price \"45 coins\"", s[1]);
         Assert.Equal(new[] { (1, 70), (-1, 0) }, game.Inventory().Take(2));
@@ -30,7 +30,7 @@ public class ShopTests
     public void Shop()
     {
         var game = new Game().Hero("Bob", 0, (1, 25));
-        var s = Drive.Screens(game.Play(Merchant + "screen;click ShopRow(Clone)#1 Buy;click Buy;click InventoryHUD/Close;" + Drive.Leave));
+        var s = Game.Screens(game.Play(Merchant + "screen;click ShopRow(Clone)#1 Buy;click Buy;click InventoryHUD/Close;" + Drive.Leave));
         Assert.Contains("title \"Sword\"\n            cost \"20 coins\"", s[1]);
         Assert.Contains("title \"Bow\"\n            cost \"10 gems\"", s[1]);
         Assert.Contains("[message] Looted Sword", game.Output);
@@ -70,7 +70,7 @@ public class ShopTests
     public void Premium_store()
     {
         var game = new Game().Hero("Bob", 0, (1, 25));
-        var s = Drive.Screens(game.Play(Game.Solo + ";click GemStore;screen;click GemProduct(Clone)#1;click ItemsTab;click IapItem(Clone)#2;screen;click Confirm;"
+        var s = Game.Screens(game.Play(Game.Solo + ";click GemStore;screen;click GemProduct(Clone)#1;click ItemsTab;click IapItem(Clone)#2;screen;click Confirm;"
             + "click IAPPanel/Close;screen;click Gems;screen;click IAPPanel/Close;" + Drive.Leave));
         Assert.Contains("desc \"100 gems\"", s[1]);
         Assert.Contains("price \"$4.99\"", s[1]);
@@ -97,7 +97,7 @@ public class ShopTests
     public void Sale_promo_is_shown_its_deal_goes_to_billing_and_it_hides()
     {
         var game = new Game();
-        var s = Drive.Screens(game.Play("screen;click BuyDeal;click HideDeal;screen"));
+        var s = Game.Screens(game.Play("screen;click BuyDeal;click HideDeal;screen"));
         Assert.Matches("Deal: 1200 gems for \\$7\\.99, 7[12] hours left", s[1]);
         Assert.Contains("[purchase] gems_sale declined: unpaid", game.Output);
         Assert.DoesNotContain("SalePromo", s[2]);

@@ -8,7 +8,7 @@ public class WorldTests
         var game = new Game().Hero("Bob", 0, (12, 1), (13, 1));
         game.Play(Game.Solo + ";" + Moves.ToForest + ";" + Moves.Hold(0) + ";move Player(Clone) 101.5 0;click Attack;screen;click Attack;wait 0.2;screen;wait 1.5;screen;"
             + Moves.Hold(1) + ";move Player(Clone) 98.5 0;click Attack;screen;move Player(Clone) 95 0;click Attack;wait 0.5;" + Moves.ToForest + ";screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("Tree(Clone) (102, 0, -5) resource hp 2", s[1]);
         Assert.Contains("Drop_Wood(Clone)", s[2]);
         Assert.Contains("[message] Looted Wood", game.Output);
@@ -34,7 +34,7 @@ public class WorldTests
         var game = new Game().Hero("Bob", 0, (4, 1));
         game.Play(Game.Solo + ";" + Moves.ToForest + ";move Player(Clone) 103 0;wait 3;screen;" + Moves.Hold(0)
             + ";click Attack;wait 0.2;screen;click Attack;screen;wait 2;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Matches("player hp 1\\d/20", s[1]);
         Assert.Matches("Slime\\(Clone\\) \\(10[23][.\\d]*, 0, 0\\)", s[1]);
         Assert.Matches("Slime\\(Clone\\) \\(103\\.[3-9]\\d*, 0, 0\\) enemy hp 1", s[2]);
@@ -49,7 +49,7 @@ public class WorldTests
         var day8 = new Game().Hero("Bob", 0, (4, 1));
         day8.Save(8.5f, Moves.SurvivalSave);
         day8.Play(Moves.Continue + ";screen;move Player(Clone) 205 0;wait 3;screen");
-        var s = Moves.Screens(day8.Output);
+        var s = Game.Screens(day8.Output);
         Assert.Contains("Boss Dino(Clone) (208, 0, 0) enemy hp 40", s[1]);
         Assert.Contains("enemy hp 6", s[1]);
         Assert.DoesNotContain("Boss Dino(Clone) (208, 0, 0)", s[2]);
@@ -58,7 +58,7 @@ public class WorldTests
         var day15 = new Game().Hero("Bob", 0, (4, 1));
         day15.Save(15.5f, Moves.SurvivalSave);
         day15.Play(Moves.Continue + ";screen;move Player(Clone) 205 0;wait 3;screen");
-        s = Moves.Screens(day15.Output);
+        s = Game.Screens(day15.Output);
         Assert.Contains("Boss Dino(Clone) (208, 0, 0) enemy hp 70", s[1]);
         Assert.Contains("enemy hp 36", s[1]);
         Assert.Contains("player hp 11/20", s[2]);
@@ -86,7 +86,7 @@ public class WorldTests
         var game = new Game().Hero("Bob", 0, (10008, 1), (5, 1), (7, 2));
         game.Play(Game.Solo + ";move Player(Clone) 15 0.5;wait 4;screen;" + Moves.Hold(0) + ";click Attack;wait 0.2;screen;"
             + Moves.ToForest + ";" + Moves.Hold(1) + ";move Player(Clone) 100.1 0;click Attack;wait 0.3;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("player hp 19/20", s[1]);
         Assert.Contains("player hp 20/20", s[2]);
         Assert.Contains("\"10\"", s[2]);
@@ -105,7 +105,7 @@ public class WorldTests
         game.Save(new InventoryItem { assetId = 9, quantity = 1 }, "character.es&tag=equipSlot_1_pSlot0");
         game.Save(new InventoryItem { assetId = 10, quantity = 1 }, "character.es&tag=equipSlot_2_pSlot0");
         game.Play(Game.Solo + ";" + Moves.ToForest + ";move Player(Clone) 103 0;wait 5;screen;wait 5;screen;wait 11;screen;wait 5;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("player hp 31/35", s[1]);
         Assert.Contains("player hp 26/35", s[2]);
         Assert.Contains("Poisoned \"Poisoned\"", s[3]);
@@ -118,7 +118,7 @@ public class WorldTests
         var game = new Game().Hero("Bob", 0, (4, 1));
         game.Save(8.5f, Moves.SurvivalSave);
         game.Play(Moves.Continue + ";move Player(Clone) 205 0;wait 10;screen;click Gameover/Town;wait 1;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("dead", s[1]);
         Assert.Contains("score \"8 days survived\"", s[1]);
         Assert.Contains("rewardImage [Survival Token]", s[1]);
@@ -153,7 +153,7 @@ public class WorldTests
         var game = new Game().Hero("Bob", 0, (14, 3));
         game.Play(Game.Solo + ";move Player(Clone) 12 0;screen;move Player(Clone) -9 0;click Attack;screen;click Next;screen;click Next;click Attack;screen;click Next;wait 0.2;screen;"
             + "move Player(Clone) 6 0;click Attack;screen;click InventoryHUD/Close;move Player(Clone) 9 0;click Attack;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Matches("text \\(12, 0, 0\\) \"(Nice day!|Watch out for slimes.|The arena opens for brave ones.)\"", s[1]);
         Assert.Contains("nameText \"Elder\"", s[2]);
         Assert.Contains("dialogText \"The arena is dangerous.\"", s[2]);
@@ -171,7 +171,7 @@ public class WorldTests
     {
         var game = new Game().Hero("Bob", 0, (14, 3));
         game.Play(Game.Solo + ";move Player(Clone) -9 0;click Attack;click Next;click Next;screen;click Bag;click MenuItems/Combine;click BookTier2;click CloseBook;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.DoesNotContain("Bring me 3 wood first.", s[1]);
         Assert.DoesNotContain("Bow = Wood x3", s[2]);
     }

@@ -11,9 +11,6 @@ static class Moves
     public static string Hold(int slot) => $"click HotKeys/Slot_{slot} Down;click HotKeys/Slot_{slot} Up";
     public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
     public const string SurvivalSave = "character.es?tag=survival1_pSlot0";
-
-    /// <summary>The screens printed in this output, in order.</summary>
-    public static string[] Screens(string output) => output.Split("== screen at");
 }
 
 public class ZoneTests
@@ -26,7 +23,7 @@ public class ZoneTests
         var game = new Game().Hero("Bob", 0, (4, 1));
         game.Play(Game.Solo + ";move Player(Clone) -6 0;click Attack;screen;click Activate#1;wait 0.5;screen;"
             + "move Player(Clone) 0 4;click Attack;wait 0.5;screen;move Player(Clone) 95 0;click Attack;wait 0.5;screen");
-        var s = Moves.Screens(game.Output);
+        var s = Game.Screens(game.Output);
         Assert.Contains("title \"Forest\"", s[1]);
         Assert.Contains("title \"Arena\"", s[1]);
         Assert.Contains("ForestPortal (0, 4, 0) portal closed", s[1]);
@@ -95,7 +92,7 @@ public class ZoneTests
 
         game.Save(12.5f, Moves.SurvivalSave);
         game.Play("click Play;click Slot0;screen;click Continue;wait 1;screen");
-        Assert.Contains("Continue \"Continue\" (button)", Moves.Screens(game.Output)[1]);
+        Assert.Contains("Continue \"Continue\" (button)", Game.Screens(game.Output)[1]);
         Assert.Contains("Player(Clone) (200, 0, 0)", game.Screen);
         Assert.Contains("label \"Night 12\"", game.Screen);
 
