@@ -43,7 +43,7 @@ public static class Program
         Host.Settings.LanguageFolder = Path.Combine(AppContext.BaseDirectory, "lang");
         Host.Settings.PromoFile = Path.Combine(AppContext.BaseDirectory, "promo.txt");
         Host.Settings.StoreFile = Path.Combine(AppContext.BaseDirectory, "store.txt");
-        UnityEngine.Random.InitState(int.Parse(Get("seed", "1")));
+        if (settings.TryGetValue("seed", out var seed)) UnityEngine.Random.InitState(int.Parse(seed));
         Directory.CreateDirectory(Host.Settings.DataPath);
         var game = Scene.Build(Host.WebServer.Start());
         Host.Engine.Run(Host.Console.AfterCommand);

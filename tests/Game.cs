@@ -20,7 +20,7 @@ public sealed class Game
     public string Play(string commands, params string[] settings)
     {
         var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        foreach (var a in new[] { program, "--data", Data }.Concat(settings)) info.ArgumentList.Add(a);
+        foreach (var a in new[] { program, "--data", Data, "--seed", "1" }.Concat(settings)) info.ArgumentList.Add(a);
         using var process = Process.Start(info);
         var error = process.StandardError.ReadToEndAsync();
         process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");

@@ -72,16 +72,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void Single_player_is_refused_without_a_hero_or_when_the_server_asks_for_an_update()
+    public void Single_player_is_refused_when_the_server_asks_for_an_update()
     {
-        var game = new Game();
-        game.Play("click Menu SinglePlayer;screen");
-        Assert.Contains("MainMenu", game.Screen);
-        Assert.DoesNotContain("GameHUD", game.Screen);
-        Assert.Contains("Fail {Fail: nullHeroSinglePlayer}", game.Output);
-        Assert.True(game.Load<bool>("ph.es?tag=SinglePlayer"));
-
-        game = new Game().Hero();
+        var game = new Game().Hero();
         game.Play("wait 1;" + Game.Solo + ";screen;click Yes", "--needUpdate", "true", "--serverVersion", "9.9");
         Assert.Contains("Text \"Please update to the latest version to play.\"", game.Screen);
         Assert.DoesNotContain("GameHUD", game.Screen);

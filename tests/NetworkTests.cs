@@ -18,7 +18,7 @@ public class NetworkTests
     public void Multiplayer()
     {
         var game = Bob();
-        game.Play(Online + "click FindGame;wait 1;peer join u2 Ann 1;wait 1.5;screen;click PrivateToggle Toggle;screen;click StartGame;wait 2;screen");
+        game.Play(Online + "click FindGame;wait 1;peer join u2 Ann 1;wait 1.5;screen;click PrivateToggle;screen;click StartGame;wait 2;screen");
         Assert.Contains("[network] connected, version 1.7", game.Output);
         Assert.Contains("[network] created room room1", game.Output);
         var room = Screens(game)[0];

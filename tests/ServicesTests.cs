@@ -6,7 +6,7 @@ using Xunit;
 public class ServicesTests
 {
     /// <summary>From town (as host): open the forest, enter it and stand by its enemies until dead.</summary>
-    public const string DieInForest = "click GateKeeper Talk;click Activate;wait 1;move Player(Clone) 0 4;click Attack;wait 1;move Player(Clone) 106 0;wait 7;";
+    public const string DieInForest = Moves.ToForest + ";wait 0.5;move Player(Clone) 106 0;wait 7;";
 
     static Game Bob() { return new Game().Hero("Bob", 0, (1, 5)); }
 

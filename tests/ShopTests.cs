@@ -30,7 +30,7 @@ public class ShopTests
     public void Shop()
     {
         var game = new Game().Hero("Bob", 0, (1, 25));
-        var s = Game.Screens(game.Play(Merchant + "screen;click ShopRow(Clone)#1 Buy;click Buy;click InventoryHUD/Close;" + Drive.Leave));
+        var s = Game.Screens(game.Play(Merchant + "screen;click ShopRow(Clone)#1;click Buy;click InventoryHUD/Close;" + Drive.Leave));
         Assert.Contains("title \"Sword\"\n            cost \"20 coins\"", s[1]);
         Assert.Contains("title \"Bow\"\n            cost \"10 gems\"", s[1]);
         Assert.Contains("[message] Looted Sword", game.Output);
@@ -46,7 +46,7 @@ public class ShopTests
     {
         var game = new Game().Hero("Bob", 0, (1, 15), (14, 1), (1, 10), (3, 2));
         game.Save(12, "character.es?tag=gems");
-        game.Play(Merchant + "click ShopRow(Clone)#1 Buy;click Buy;click Buy;click ShopRow(Clone)#6 Buy;click Buy;click Buy;click InventoryHUD/Close;"
+        game.Play(Merchant + "click ShopRow(Clone)#1;click Buy;click Buy;click ShopRow(Clone)#6;click Buy;click Buy;click InventoryHUD/Close;"
             + "click GemStore;click ItemsTab;click IapItem(Clone)#3;click Confirm;click Confirm;click IAPPanel/Close;" + Drive.Leave);
         foreach (var m in new[] { "Not enough coins", "Not enough gems", "Not enough tokens" })
             Assert.Contains("[message] " + m, game.Output);
@@ -59,7 +59,7 @@ public class ShopTests
     {
         var game = new Game().Hero("Bob", 0, new[] { (1, 100) }.Concat(Enumerable.Repeat((4, 1), 24)).ToArray());
         game.Save(20, "character.es?tag=gems");
-        game.Play(Merchant + "click ShopRow(Clone)#1 Buy;click Buy;click ShopRow(Clone)#6 Buy;click Buy;click InventoryHUD/Close;"
+        game.Play(Merchant + "click ShopRow(Clone)#1;click Buy;click ShopRow(Clone)#6;click Buy;click InventoryHUD/Close;"
             + "click GemStore;click ItemsTab;click IapItem(Clone)#2;click Confirm;click HelmsTab;click IapEquipment(Clone);click Confirm;click IAPPanel/Close;" + Drive.Leave);
         Assert.Equal(4, game.Output.Split("[message] Inventory full").Length - 1);
         Assert.Equal((1, 100), game.Inventory()[0]);

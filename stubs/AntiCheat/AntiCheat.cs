@@ -1,4 +1,4 @@
-// Replacement for Anti-Cheat Toolkit: obscured int, bool and string keep their value XOR-encrypted with a key beside a plain check copy; reading a value whose two copies disagree calls the cheating detector back once.
+// Replacement for Anti-Cheat Toolkit: obscured int and bool keep their value XOR-encrypted with a key beside a plain check copy; reading an int whose two copies disagree calls the cheating detector back once; the obscured string is only declared.
 using UnityEngine;
 using UnityEngine.Events;
 using CodeStage.AntiCheat.Detectors;
@@ -30,8 +30,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (plain != value.fakeValue) ObscuredCheatingDetector.Detected();
             return plain;
         }
-
-        public override string ToString() { return ((int)this).ToString(); }
     }
 
     public struct ObscuredBool
@@ -49,50 +47,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
-
-        public static implicit operator bool(ObscuredBool value)
-        {
-            bool plain = (value.hiddenValue ^ value.currentCryptoKey) != 0;
-            if (plain != value.fakeValue) ObscuredCheatingDetector.Detected();
-            return plain;
-        }
-
-        public override string ToString() { return ((bool)this).ToString(); }
     }
 
-    public sealed class ObscuredString
-    {
-        static string cryptoKey = "4441";
-        readonly string currentCryptoKey;
-        string hiddenValue;
-        string fakeValue;
-
-        ObscuredString(string value)
-        {
-            currentCryptoKey = cryptoKey;
-            hiddenValue = Xor(value, cryptoKey);
-            fakeValue = value;
-        }
-
-        static string Xor(string value, string key)
-        {
-            var chars = value.ToCharArray();
-            for (int i = 0; i < chars.Length; i++) chars[i] = (char)(chars[i] ^ key[i % key.Length]);
-            return new string(chars);
-        }
-
-        public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
-
-        public static implicit operator string(ObscuredString value)
-        {
-            if (value is null) return null;
-            string plain = Xor(value.hiddenValue, value.currentCryptoKey);
-            if (plain != value.fakeValue) ObscuredCheatingDetector.Detected();
-            return plain;
-        }
-
-        public override string ToString() { return this; }
-    }
+    /// <summary>Only declared by the game, never read or set.</summary>
+    public sealed class ObscuredString { }
 
     public static class ObscuredPrefs
     {

@@ -55,7 +55,7 @@ namespace Host
                         break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException || e is OverflowException)
             {
                 Log.Write("? " + e.Message);
             }
@@ -109,7 +109,10 @@ namespace Host
             return named.Count > 1 ? go.name + "#" + (named.IndexOf(go) + 1) : go.name;
         }
 
-        /// <summary>Without a method: a button's click. With one: the method on the object's behaviours.</summary>
+        /// <summary>The pointer handlers of the game's UI scripts: the only methods "click" may call.</summary>
+        static readonly string[] PointerHandlers = { "Enter", "Exit", "Down", "Up" };
+
+        /// <summary>Without a method: a button's click. With one: a pointer handler on the UI object's behaviours.</summary>
         static void Click(string[] args)
         {
             var go = Find(args[0]);
@@ -121,30 +124,17 @@ namespace Host
                 else try { button.onClick.Invoke(); } catch (Exception e) { Log.Exception(e); }
                 return;
             }
-            var values = args.Skip(2).ToArray();
+            if (args.Length > 2 || !PointerHandlers.Contains(args[1]) || UiRoot == null || !IsUnder(go.transform, UiRoot))
+                throw new ArgumentException("click <object> takes only Enter, Exit, Down or Up, on an object of the UI");
             foreach (var b in go.components.OfType<MonoBehaviour>())
             {
-                var m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(x => x.Name == args[1] && x.GetParameters().Length >= values.Length
-                        && x.GetParameters().Skip(values.Length).All(p => p.HasDefaultValue));
+                var m = b.GetType().GetMethod(args[1], BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
                 if (m == null) continue;
-                var ps = m.GetParameters();
-                var call = new object[ps.Length];
-                for (int i = 0; i < ps.Length; i++) call[i] = i < values.Length ? Convert(values[i], ps[i].ParameterType) : ps[i].DefaultValue;
-                try { m.Invoke(b, call); }
+                try { m.Invoke(b, null); }
                 catch (TargetInvocationException e) { Log.Exception(e.InnerException); }
                 return;
             }
             throw new ArgumentException("no method " + args[1] + " on " + args[0]);
-        }
-
-        static object Convert(string value, Type type)
-        {
-            if (type == typeof(string)) return value;
-            if (type.IsEnum) return Enum.Parse(type, value, true);
-            if (type == typeof(bool)) return bool.Parse(value);
-            if (type == typeof(float)) return Number(value);
-            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
         static void PointerAt(string[] args)

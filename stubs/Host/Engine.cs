@@ -23,8 +23,6 @@ namespace Host
 
         public static IEnumerable<GameObject> All() { return objects.ToArray(); }
 
-        public static IEnumerable<GameObject> Roots() { return objects.Where(o => o.transform.parent is null).ToArray(); }
-
         /// <summary>Runs the action after delay seconds of game time (0: at the end of this frame).</summary>
         public static void Schedule(float delay, Action action) { timers.Add((Time.time + delay, action)); }
 

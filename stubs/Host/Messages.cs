@@ -1,4 +1,4 @@
-// Stand-in for the engine's messaging: finds message methods by name through reflection (private ones and those of base classes too) and fills unset engine-typed fields of scene scripts.
+// Stand-in for the engine's messaging: finds message methods by name through reflection (private ones and those of base classes too) and fills unset engine-typed fields of scene scripts; also the host's output (Log), its settings (Settings) and the console's pointer (Pointer).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -76,22 +76,9 @@ namespace Host
 
     public static class Log
     {
-        public static readonly List<string> Lines = new List<string>();
-        public static readonly List<string> Errors = new List<string>();
-        public static Action<string> Sink = System.Console.WriteLine;
+        public static void Write(string line) { System.Console.WriteLine(line); }
 
-        public static void Write(string line)
-        {
-            Lines.Add(line);
-            if (Lines.Count > 5000) Lines.RemoveRange(0, 1000);
-            Sink?.Invoke(line);
-        }
-
-        public static void Error(string line)
-        {
-            Errors.Add(line);
-            Write("[error] " + line);
-        }
+        public static void Error(string line) { Write("[error] " + line); }
 
         public static void Exception(Exception e) { Error(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
     }

@@ -18,7 +18,7 @@ public static class PhotonConsole
             case "join": Join(args[1], args.Length > 2 ? args[2] : args[1], args.Length > 3 ? int.Parse(args[3]) : 0, args.Length > 4 ? args[4] : null); break;
             case "leave": Leave(Find(args[1])); break;
             case "set": Set(Find(args[1]), args[2], args[3]); break;
-            case "room": SetRoom(PhotonNetwork.rooms.First(r => r.name == args[1]), args[2], args[3]); break;
+            case "room": SetRoom(PhotonNetwork.rooms.FirstOrDefault(r => r.name == args[1]) ?? throw new ArgumentException("no room " + args[1]), args[2], args[3]); break;
             case "call": Call(args[1], args[2], args.Skip(3).ToArray()); break;
             case "request":
                 Host.Log.Write("[network] friend request from " + args[1] + " (" + args[2] + ")");
@@ -28,7 +28,7 @@ public static class PhotonConsole
         }
     }
 
-    static PhotonPlayer Find(string uid) { return PhotonNetwork.peers.First(p => p.name == uid); }
+    static PhotonPlayer Find(string uid) { return PhotonNetwork.peers.FirstOrDefault(p => p.name == uid) ?? throw new ArgumentException("no peer " + uid); }
 
     /// <summary>
     /// The player comes online with the properties the game gives every player; with a room name it joins or makes that room,

@@ -21,12 +21,6 @@ namespace rds
 
         public void AddEntry(IRDSObject entry) { entries.Add(entry); }
 
-        public void AddEntry(IRDSObject entry, double probability)
-        {
-            entry.rdsProbability = probability;
-            entries.Add(entry);
-        }
-
         /// <summary>rdsCount entries, each chosen with a chance proportional to its rdsProbability; nothing for an empty table.</summary>
         public virtual IEnumerable<IRDSObject> rdsResult
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (billing): the store lists the products it is given, priced from its catalogue file; every purchase is declined as unpaid, unless a test itself sets StandInStore.TestPays.
+// Stand-in for Unity IAP (billing): the store lists the products it is given, priced from its catalogue file; every purchase is declined as unpaid.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum InitializationFailureReason { }
 
     public interface IPurchasingModule { }
 
@@ -81,8 +81,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
-
         public Product purchasedProduct { get; private set; }
     }
 
@@ -115,9 +113,6 @@ namespace UnityEngine.Purchasing
     /// <summary>Not part of Unity IAP: the stand-in's store.</summary>
     public sealed class StandInStore : IStoreController, IExtensionProvider
     {
-        /// <summary>Only a test's own code sets this; then purchases are paid and processed.</summary>
-        public static bool TestPays;
-
         readonly IStoreListener listener;
 
         internal StandInStore(IStoreListener listener, ProductCollection products)
@@ -133,16 +128,8 @@ namespace UnityEngine.Purchasing
             var product = products.WithID(productId);
             Host.Engine.NextFrame(() =>
             {
-                if (TestPays)
-                {
-                    Host.Log.Write("[purchase] " + productId + " paid (test)");
-                    listener.ProcessPurchase(new PurchaseEventArgs(product));
-                }
-                else
-                {
-                    Host.Log.Write("[purchase] " + productId + " declined: unpaid");
-                    listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-                }
+                Host.Log.Write("[purchase] " + productId + " declined: unpaid");
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             });
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Application, PlayerPrefs (a file in the data folder), Resources and WWW (a real HTTP GET).
+// Stand-in for the engine's Application, PlayerPrefs (a file in the data folder), Resources, WWW (a real HTTP GET) and SceneManager (the type only).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,9 +9,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum SystemLanguage { English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public class Application
     {
@@ -60,8 +60,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? Uri.UnescapeDataString(v) : defaultValue; }
         public static void SetString(string key, string value) { Set(key, Uri.EscapeDataString(value ?? "")); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void Save() { }
     }
 
     public sealed class Resources
@@ -90,8 +88,6 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-
-        public bool isDone { get { if (!finished && request.IsCompleted) Finish(); return finished; } }
 
         internal void WaitDone()
         {

@@ -14,14 +14,11 @@ namespace UnityEngine
         /// <summary>A component's name is its object's name.</summary>
         public override string name { get { return go == null ? base.name : go.name; } set { go.name = value; } }
         public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -114,14 +111,10 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { coroutines.Clear(); }
 
-        public void StopCoroutine(Coroutine routine) { coroutines.Remove(routine); }
-
         public void Invoke(string methodName, float time)
         {
             Host.Engine.Schedule(time, () => { if (!destroyed) Host.Messages.Call(this, methodName); });
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

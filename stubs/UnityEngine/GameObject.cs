@@ -14,8 +14,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, true) { }
 
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), true)

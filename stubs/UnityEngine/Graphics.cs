@@ -1,4 +1,4 @@
-// Stand-in for the engine's rendering side, with no renderer: cameras, sprite renderers, sprites, blank textures with a real PNG encoder, animators that keep their parameters.
+// Stand-in for the engine's rendering side, with no renderer: cameras, sprite renderers, sprites, blank textures with a real PNG encoder, animators that keep their parameters; also Input (the console's pointer) and SystemInfo.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +65,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public sealed class Texture2D : Texture
     {
@@ -174,31 +174,24 @@ namespace UnityEngine
 
     public class AnimatorOverrideController : RuntimeAnimatorController { }
 
-    /// <summary>Keeps its parameters and the triggers it was given; it plays nothing.</summary>
+    /// <summary>Keeps its parameters; it plays nothing.</summary>
     public class Animator : Behaviour
     {
         [NoCopy] readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public string lastTrigger { get; private set; }
 
         public static int StringToHash(string name)
         {
             int h = unchecked((int)2166136261);
             foreach (char c in name) h = unchecked((h ^ c) * 16777619);
-            Names[h] = name;
             return h;
         }
 
-        public void SetTrigger(int id) { parameters[id] = true; lastTrigger = Names.TryGetValue(id, out var n) ? n : id.ToString(); }
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { parameters[id] = true; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public bool GetBool(int id) { return parameters.TryGetValue(id, out var v) && v is bool b && b; }
         public void SetFloat(int id, float value) { parameters[id] = value; }
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public float GetFloat(int id) { return parameters.TryGetValue(id, out var v) && v is float f ? f : 0f; }
-
-        static readonly Dictionary<int, string> Names = new Dictionary<int, string>();
     }
 
     public sealed class Input

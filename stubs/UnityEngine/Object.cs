@@ -44,14 +44,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original);
-            var t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
-            t.SetParent(parent, false);
-            return copy;
-        }
-
         Object MemberwiseCloneObject()
         {
             var o = (Object)MemberwiseClone();
@@ -72,13 +64,6 @@ namespace UnityEngine
             if (obj is GameObject go) go.DestroyTree();
             else if (obj is Component c) c.gameObject.RemoveComponent(c);
             else obj.destroyed = true;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var o in Resources.FindObjectsOfTypeAll<T>())
-                if (!(o is Component c) || c.gameObject.activeInHierarchy) return o;
-            return null;
         }
 
         static GameObject Clone(GameObject original)
@@ -171,10 +156,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     internal sealed class NoCopyAttribute : Attribute { }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T { name = typeof(T).Name }; }
-    }
+    public class ScriptableObject : Object { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }

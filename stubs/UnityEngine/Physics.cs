@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger = true;
 
         internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
@@ -66,11 +65,9 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
 
         /// <summary>The project's layer collision matrix: pairs of layers that never touch.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            var pair = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
-            if (ignore) ignored.Add(pair);
-            else ignored.Remove(pair);
+            ignored.Add(layer1 < layer2 ? (layer1, layer2) : (layer2, layer1));
         }
 
         static bool Ignored(int a, int b) { return ignored.Contains(a < b ? (a, b) : (b, a)); }

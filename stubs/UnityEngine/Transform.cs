@@ -42,21 +42,15 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-
         public Transform parent
         {
             get { return parentTransform; }
             set { SetParent(value, true); }
         }
 
-        public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
-
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         /// <summary>Re-parenting can activate or deactivate the object, as its parent's state now applies.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -87,8 +81,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         /// <summary>Finds a child by name, or by a path "a/b/c".</summary>
         public Transform Find(string path)
