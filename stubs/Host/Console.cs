@@ -45,7 +45,7 @@ namespace Host
                     case "quit": return false;
                     case "click": Click(args); break;
                     case "pointer": PointerAt(args); break;
-                    case "type": Find(args[0]).GetComponent<InputField>().text = string.Join(" ", args.Skip(1)); break;
+                    case "type": (Find(args[0]).GetComponent<InputField>() ?? throw new ArgumentException(args[0] + " is no input field")).text = string.Join(" ", args.Skip(1)); break;
                     case "move": Move(args); break;
                     case "wait": Engine.Run(Number(args[0])); return true;
                     case "screen": Log.Write(Screen()); return true;
