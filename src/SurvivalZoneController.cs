@@ -16,13 +16,9 @@ public class SurvivalZoneController : Zone
 		return ES2.Exists(SavePath);
 	}
 
-	public override void Init(bool fromTrigger)
+	protected override float StartDay()
 	{
-		base.Init(fromTrigger);
-		if (HasSave())
-		{
-			GameController.instance.time.day = ES2.Load<float>(SavePath);
-		}
+		return HasSave() ? ES2.Load<float>(SavePath) : 1;
 	}
 
 	public override void Save()

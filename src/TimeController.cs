@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Days pass while the player is in a zone; each zone visit starts on day 1 and in daylight.
+/// Days pass while the player is in a zone; each zone visit starts on the zone's day (1, or a
+/// continued survival zone's saved day), shown as daylight until the first frame sets day or night.
 /// </summary>
 public class TimeController : MonoBehaviour
 {
@@ -12,10 +13,10 @@ public class TimeController : MonoBehaviour
 
 	bool running;
 
-	public void EnterZone()
+	public void EnterZone(float startDay)
 	{
 		running = true;
-		day = 1;
+		day = startDay;
 		dayTime = true;
 		UpdateClock();
 	}

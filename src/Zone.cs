@@ -37,6 +37,8 @@ public class Zone : MonoBehaviour
 	{
 		GameController.instance.map.myCurrentZone = zoneAsset.zoneId;
 		MovePlayer(entryPoint.position, zoneAsset.zoneId);
+		// The zone's day is set before its enemies spawn, as they scale with it.
+		GameController.instance.time.EnterZone(StartDay());
 		if (PhotonNetwork.isMasterClient)
 		{
 			Spawn();
@@ -48,7 +50,6 @@ public class Zone : MonoBehaviour
 				portals[i].EnableTeleporter(true, true);
 			}
 		}
-		GameController.instance.time.EnterZone();
 		GameController.instance.sound.PlayDayMusic();
 		if (fromTrigger)
 		{
@@ -135,6 +136,14 @@ public class Zone : MonoBehaviour
 	/// </summary>
 	public virtual void Save()
 	{
+	}
+
+	/// <summary>
+	/// The day a visit starts on; a survival zone continues its saved day.
+	/// </summary>
+	protected virtual float StartDay()
+	{
+		return 1;
 	}
 
 	public void RestartEnemies()
