@@ -53,6 +53,8 @@ public class Teleporter : Objects
 
 	private void ExitZone(bool isTriggerEnter)
 	{
+		// A run left alive through the exit is over, so its survival save goes.
+		GameController.instance.map.Delete();
 		GameController.instance.map.Zone(fromZone).ExitZone(!isTriggerEnter);
 
 		// A portal with fromZone -1 and closeOnUse shuts after one use.
