@@ -55,13 +55,17 @@ public class WorldTests
         Assert.DoesNotContain("Boss Dino(Clone) (208, 0, 0)", s[2]);
         Assert.Contains("player hp 15/20", s[2]);
 
-        var day15 = new Game().Hero("Bob", 0, (4, 1));
+        var day15 = new Game().Hero("Bob", 0, (4, 1), (1, 20));
+        day15.Save(2, "character.es?tag=quest_elder_pSlot0");
         day15.Save(15.5f, Moves.SurvivalSave);
         day15.Play(Moves.Continue + ";screen;move Player(Clone) 205 0;wait 3;screen");
         s = Game.Screens(day15.Output);
         Assert.Contains("Boss Dino(Clone) (208, 0, 0) enemy hp 70", s[1]);
         Assert.Contains("enemy hp 36", s[1]);
         Assert.Contains("player hp 11/20", s[2]);
+        day15.Play(Moves.Continue + ";move Player(Clone) 195 0;click Attack;wait 0.5;" + ZoneTests.Arena + ";screen");
+        Assert.Contains("label \"Day 1\"", day15.Screen);
+        Assert.Contains("Boss Dino(Clone) (208, 0, 0) enemy hp 40", day15.Screen);
 
         var forest = new Game().Hero("Bob", 0, (4, 1));
         forest.Play(Game.Solo + ";" + Moves.ToForest + ";move Player(Clone) 106 0;wait 4;screen");

@@ -15,7 +15,7 @@ static class Moves
 
 public class ZoneTests
 {
-    const string Arena = "move Player(Clone) -6 0;click Attack;click Activate#2;wait 0.5;move Player(Clone) 3 4;click Attack;wait 0.5";
+    public const string Arena = "move Player(Clone) -6 0;click Attack;click Activate#2;wait 0.5;move Player(Clone) 3 4;click Attack;wait 0.5";
 
     [Fact]
     public void Zones_and_teleport_gate_keeper_opens_the_portal_into_the_forest_and_the_exit_leads_home()
@@ -83,19 +83,24 @@ public class ZoneTests
     }
 
     [Fact]
-    public void A_survival_zone_left_from_inside_is_saved_and_continued_and_dropped_after_death()
+    public void A_survival_zone_left_from_inside_is_saved_and_continued_and_dropped_after_death_or_exit()
     {
         var game = new Game().Hero("Bob", 0, (1, 20));
         game.Save(2, "character.es?tag=quest_elder_pSlot0");
         game.Play(Game.Solo + ";" + Arena + ";wait 12;click Leave;click Yes;wait 1");
         Assert.InRange(game.Load<float>(Moves.SurvivalSave), 1.15f, 1.3f);
 
-        game.Save(12.5f, Moves.SurvivalSave);
+        game.Save(12.2f, Moves.SurvivalSave);
         game.Play("click Play;click Slot0;screen;click Continue;wait 1;screen");
         Assert.Contains("Continue \"Continue\" (button)", Game.Screens(game.Output)[1]);
         Assert.Contains("Player(Clone) (200, 0, 0)", game.Screen);
-        Assert.Contains("label \"Night 12\"", game.Screen);
+        Assert.Contains("label \"Day 12\"", game.Screen);
 
+        game.Play(Moves.Continue + ";move Player(Clone) 195 0;click Attack;wait 0.5;click Leave;click Yes;wait 1;click Play;click Slot0;screen");
+        Assert.False(game.Exists(Moves.SurvivalSave));
+        Assert.Contains("Solo \"Solo\" (button)", game.Screen);
+
+        game.Save(12.2f, Moves.SurvivalSave);
         game.Play(Moves.Continue + ";move Player(Clone) 205 0;wait 10;click Gameover/Town;wait 1;click Leave;click Yes;wait 1;click Play;click Slot0;screen");
         Assert.False(game.Exists(Moves.SurvivalSave));
         Assert.DoesNotContain("Continue", game.Screen);
