@@ -158,7 +158,7 @@ public class PlayerController : Photon.MonoBehaviour
 		int damage = (weapon == null ? 1 : weapon.MeleeAttack) + stats.ExtraDamageValue;
 		float knockback = weapon == null ? 1f : weapon.knockbackMultiplier;
 		int count = Physics2D.OverlapCircleNonAlloc(Position, reach, results, ~0);
-		bool talked = false;
+		Npc nearest = null;
 		for (int i = 0; i < count; i++)
 		{
 			GameObject target = results[i].gameObject;
@@ -172,11 +172,10 @@ public class PlayerController : Photon.MonoBehaviour
 			Objects obj = target.GetComponent<Objects>();
 			if (npc != null)
 			{
-				if (!talked && !npc.HasQuest())
+				if (nearest == null || Vector3.Distance(Position, npc.transform.position) < Vector3.Distance(Position, nearest.transform.position))
 				{
-					npc.Talk();
+					nearest = npc;
 				}
-				talked = true;
 			}
 			else if (unit != null)
 			{
@@ -195,6 +194,10 @@ public class PlayerController : Photon.MonoBehaviour
 				obj.Interact(weapon);
 				obj.TakeHit(damage);
 			}
+		}
+		if (nearest != null && !nearest.HasQuest())
+		{
+			nearest.Talk();
 		}
 	}
 
