@@ -42,6 +42,8 @@ public class GameController : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		// A confirmed cheater stays flagged in later sessions.
+		fingHacker = ES2.Exists(Definitions.m_CharacterSavePath + "&tag=confirmhack");
 		// The uid is made once and kept; an old one can be restored from the menu.
 		uid = PlayerPrefs.GetString("uid", string.Empty);
 		if (uid == string.Empty)

@@ -127,7 +127,7 @@ public class UI_CharacterCreate : MonoBehaviour
 		GameController.instance.hud.menu.ReadyScreen();
 	}
 
-	void RefreshSlots()
+	public void RefreshSlots()
 	{
 		for (int i = 0; i < slotLabels.Length; i++)
 		{

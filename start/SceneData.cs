@@ -22,7 +22,7 @@ public static partial class Scene
         bow = Item(5, "Bow", ItemType.Weapon, i => { i.damage = 1; i.ammo = arrow; i.ammoLookup = arrows; i.sellPrice = 15; i.gemPrice = 10; });
         helm = Item(8, "Helm", ItemType.Helm, i => { i.extraHP = 5; i.extraDef = 1; i.sellPrice = 8; i.gemPrice = 5; });
         armor = Item(9, "Armor", ItemType.Armor, i => { i.extraHP = 10; i.extraDef = 2; i.sellPrice = 12; });
-        shield = Item(10, "Shield", ItemType.Shield, i => { i.extraDef = 3; i.extraStam = 2; i.sellPrice = 10; i.buyPrice = 3; });
+        shield = Item(10, "Shield", ItemType.Shield, i => { i.extraDef = 3; i.extraStam = 2; i.sellPrice = 10; i.buyPrice = 3; i.tradeAsset = token; });
         ring = Item(11, "Ring", ItemType.Ring, i => { i.extraMP = 5; i.ringProperties = new[] { ItemProperty.HPRegen }; i.sellPrice = 20; });
         axe = Item(12, "Axe", ItemType.Axe, i => { i.toolLevel = 1; i.toolDamage = 2; i.damage = 2; i.sellPrice = 5; i.buyPrice = 10; });
         pickaxe = Item(13, "Pickaxe", ItemType.Pickaxe, i => { i.toolLevel = 1; i.toolDamage = 1; i.damage = 1; i.sellPrice = 5; i.buyPrice = 10; });
@@ -37,6 +37,7 @@ public static partial class Scene
         potion.prefab = HealEffectPrefab();
         game.itemList = Asset<ItemList>("Items", l => { l.currency = coin; l.items = dropItems.Concat(new[] { potion, arrow }).ToArray(); });
         game.coinCurrency = coin;
+        coin.tradeAsset = token;   // what a flagged player's token buy reads after swapping the item for a coin
         game.survivalCurrency = token;
         arrow.prefab = AmmoPrefab(arrow);
 

@@ -52,7 +52,6 @@ public static partial class Scene
         Set(menu, "mainMenu", main);
         Button("Play", main.transform, "Play", menu.CharacterSelect);
         Button("Options", main.transform, "Options", hud.ShowOptions);
-        Button("Store", main.transform, "Store", hud.ToggleIAP);
         Button("Quit", main.transform, "Quit", hud.ShowQuit);
         Set(menu, "uid", Label("UID", main.transform));
         promo = Node("Promo", main.transform).AddComponent<Promo>();
@@ -312,7 +311,8 @@ public static partial class Scene
         var options = Node("Options", canvas).AddComponent<UI_Options>();
         hud.options = options;
         options.mainContainer = Panel("OptionsPanel", options.transform);
-        Button("Language", options.mainContainer.transform, "Language", game.lang.SwitchLanguage);
+        var language = Button("Language", options.mainContainer.transform, "Language", game.lang.SwitchLanguage);
+        language.GetComponent<Button>().onClick.AddListener(hud.characterCreate.RefreshSlots);   // slot labels hold translated text, no keys: rewritten on a switch
         Button("Close", options.mainContainer.transform, "Close", () => options.Close());
 
         hud.yesNoPrompt = Prompt("YesNoPrompt", canvas);
@@ -320,6 +320,7 @@ public static partial class Scene
         hud.quitPrompt.text.text = "Quit the game?";
         hud.quitPrompt.yesText.text = "Yes";
         hud.quitPrompt.noText.text = "No";
+        hud.quitPrompt.yesText.GetComponent<Button>().onClick.AddListener(Application.Quit);
 
         var sale = Node("SalePromo", canvas).AddComponent<SalePromo>();
         hud.salePromo = sale;

@@ -20,6 +20,7 @@ public class GoodsTests
         Assert.Equal(19, game.Load<int>(Gems));
         game.Play(Game.Solo + ";screen");
         Assert.Contains("Gems (button) \"19\"", game.Screen);
+        Assert.Contains("itemImage [Healing Potion]", game.Screen);   // bought with gems, in the game
     }
 
     [Fact]

@@ -7,10 +7,11 @@ public class MenuTests
     public void Start_and_main_menu()
     {
         var game = new Game();
-        var s = Game.Screens(game.Play("screen;click Options;screen;click OptionsPanel/Close;wait 0.5;click Quit;screen;click No;click Play;screen;click Back;screen",
+        var s = Game.Screens(game.Play("screen;click Options;screen;click OptionsPanel/Close;wait 0.5;click Quit;screen;click No;click Play;screen;click Back;screen;click Quit;click QuitPrompt/Yes;screen",
             "--language", "ChineseTraditional"));
         Assert.Matches("UID \"UID: \\d{8}\"", s[1]);
         Assert.Contains("Play \"開始\" (button)", s[1]);                 // labels translated at start
+        Assert.DoesNotContain("Store", s[1]);                             // the store is offered in the game only
         Assert.True(s[1].Contains("Rate \"") != s[1].Contains("News \""));  // one random menu button
         Assert.Contains("OptionsPanel", s[2]);
         Assert.DoesNotContain("OptionsPanel", s[3]);
@@ -19,6 +20,7 @@ public class MenuTests
         Assert.DoesNotContain("MainMenu", s[4]);
         Assert.Contains("MainMenu", s[5]);
         Assert.DoesNotContain("QuitPrompt", s[5]);
+        Assert.Equal(6, s.Length);                                        // Yes on the quit prompt ends the program
     }
 
     [Fact]

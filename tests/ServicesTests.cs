@@ -68,8 +68,9 @@ public class ServicesTests
         Assert.Contains("Close \"Close\" (button)", s[2]);
         Assert.Contains("Play \"開始\" (button)", s[3]);
         // The last choice (Simplified) is kept over the system language.
-        game.Play("screen", "--language", "English");
-        Assert.Contains("Play \"开始\" (button)", game.Screen);
+        s = Game.Screens(game.Play("screen;click Options;click OptionsPanel/Language;click OptionsPanel/Close;wait 0.5;click Play;screen", "--language", "English"));
+        Assert.Contains("Play \"开始\" (button)", s[1]);
+        Assert.Contains("Slot1 (button) \"Empty slot\"", s[2]);   // the slot labels follow too
         Assert.Contains("current_lang", Prefs(game));
     }
 
@@ -118,6 +119,9 @@ public class ServicesTests
         Assert.Contains("[analytics] HACK_ConfirmedHack {ConfirmedHack: RESET GEMS}", game.Output);
         Assert.Contains("[analytics] HACK_Success {Success: StartLang_en}", game.Output);
         Assert.Contains("[analytics] HACK_Click {Click: Leave Game}", game.Output);
+        game.Save(5, "character.es?tag=gems");   // the saved flag stays
+        game.Play("wait 1");
+        Assert.Contains("[analytics] HACK_Success {Success: StartLang_en}", game.Output);
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using Xunit;
 public class ShopTests
 {
     const string Merchant = Game.Solo + ";move Player(Clone) 2.5 0;click Attack;";
+    const string House = Game.Solo + ";move Player(Clone) -2.5 0;click Attack;";
 
     [Fact]
     public void Selling()
@@ -29,16 +30,23 @@ public class ShopTests
     [Fact]
     public void Shop()
     {
-        var game = new Game().Hero("Bob", 0, (1, 25));
+        var game = new Game().Hero("Bob", 0, (1, 25), (3, 3));
         var s = Game.Screens(game.Play(Merchant + "screen;click ShopRow(Clone)#1 Buy;click Buy;click InventoryHUD/Close;" + Drive.Leave));
         Assert.Contains("title \"Sword\"\n            cost \"20 coins\"", s[1]);
         Assert.Contains("title \"Bow\"\n            cost \"10 gems\"", s[1]);
         Assert.Contains("[message] Looted Sword", game.Output);
-        Assert.Equal(new[] { (1, 5), (4, 1) }, game.Inventory().Take(2));
+        Assert.Equal(new[] { (1, 5), (3, 3), (4, 1) }, game.Inventory().Take(3));
 
-        game.Play(Game.Solo + ";move Player(Clone) -2.5 0;click Attack;screen");
+        game.Play(House + "screen;click ShopRow(Clone)#2;click Buy;click InventoryHUD/Close;" + Drive.Leave);
         Assert.Contains("title \"Helm\"\n            cost \"5 gems\"", game.Screen);   // the house sells its own
+        Assert.Contains("title \"Shield\"\n            cost \"3 tokens\"", game.Screen);
         Assert.DoesNotContain("title \"Sword\"", game.Screen);
+        Assert.Equal(new[] { (1, 5), (-1, 0), (4, 1), (10, 1) }, game.Inventory().Take(4));
+
+        game.Save("true", "character.es?tag=confirmhack");   // a confirmed cheater's token buy gives a coin
+        game.Play(House + "click ShopRow(Clone)#2;click Buy;click InventoryHUD/Close;" + Drive.Leave);
+        Assert.Contains("[analytics] HACK_TokenBuy {Item: Coin}", game.Output);
+        Assert.Equal((1, 6), game.Inventory()[0]);
     }
 
     [Fact]

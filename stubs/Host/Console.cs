@@ -23,12 +23,14 @@ namespace Host
         /// <summary>Extra words about a world object (hit points…), or null to leave it out.</summary>
         public static Func<GameObject, string> Describe = g => null;
         public const float AfterCommand = 0.1f;
+        /// <summary>Set by Application.Quit: no command runs after the one that quit.</summary>
+        public static bool Quitting;
         const float WalkSpeed = 5f, Near = 12f;
 
         public static void Run(TextReader input)
         {
             string line;
-            while ((line = input.ReadLine()) != null)
+            while (!Quitting && (line = input.ReadLine()) != null)
                 if (!Execute(line)) break;
         }
 

@@ -21,6 +21,9 @@ namespace UnityEngine
 
         /// <summary>No browser here: the URL is printed.</summary>
         public static void OpenURL(string url) { Host.Log.Write("[url opened] " + url); }
+
+        /// <summary>Ends the program after the command that called it, as the console's "quit" does.</summary>
+        public static void Quit() { Host.Console.Quitting = true; }
     }
 
     /// <summary>Kept in playerprefs.txt in the data folder, one "key\tvalue" line each.</summary>
