@@ -166,6 +166,7 @@ public class InventoryManager : MonoBehaviour
 		}
 
 		DeselectAll(true);
+		equippedWeaponSlot = -1;
 	}
 
 
@@ -954,9 +955,9 @@ public class InventoryManager : MonoBehaviour
 			bool broadcast = true;
 			
 			// An equipped weapon moved to a hotkey index is re-equipped there. Moved elsewhere, it
-			// is unequipped. When re-equipped, broadcast turns false so the click sound plays only
-			// once.
-			if(fromIndex == equippedWeaponSlot)
+			// is unequipped. An item dropped on the equipped slot is equipped in its place. When
+			// re-equipped, broadcast turns false so the click sound plays only once.
+			if(fromIndex == equippedWeaponSlot || hoveringOverSlotIndex == equippedWeaponSlot)
 			{
 				if(hoveringOverSlotIndex < hotkeySlots)
 				{
@@ -1069,6 +1070,11 @@ public class InventoryManager : MonoBehaviour
 				
 				GameController.instance.hud.storage.UpdateSlot(fromIndex);
 				inventorySlot[hoveringOverSlotIndex].UpdateSlot(GameController.instance.itemList.Sprite(inventory[hoveringOverSlotIndex].assetId), inventory[hoveringOverSlotIndex].quantity);
+			}
+
+			if(hoveringOverSlotIndex == equippedWeaponSlot)
+			{
+				SelectSlot(hoveringOverSlotIndex, true);
 			}
 			
 			return true;
@@ -1194,8 +1200,12 @@ public class InventoryManager : MonoBehaviour
 				// 60.
 				int quantity = inventory[fromIndex].asset.sellPrice * inventory[fromIndex].quantity;
 
-				// Too late! It's sold!!
-				AddToInventory(GameController.instance.itemList.currency, quantity);
+				// Not sold when there is no room for the coins.
+				if(!AddToInventory(GameController.instance.itemList.currency, quantity))
+				{
+					GameController.instance.hud.message.Show(Definitions.kInventoryFullText);
+					return false;
+				}
 				ClearSlot(fromIndex, false);
 
 				return true;

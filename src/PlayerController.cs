@@ -423,6 +423,10 @@ public class PlayerController : Photon.MonoBehaviour
 			SetProperty("shield", id);
 			UpdateShieldSprite();
 		}
+		if (GameController.instance.hud.charInfo.mainContainer.activeSelf)
+		{
+			GameController.instance.hud.charInfo.Show();
+		}
 		UpdateBars();
 	}
 

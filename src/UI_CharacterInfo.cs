@@ -3,7 +3,8 @@ using TMPro;
 
 /// <summary>
 /// The character panel beside the inventory: the hero's nickname and the player's max hp, mp and
-/// stamina and equipment attack and defense bonuses, read each time it is shown.
+/// stamina and equipment attack and defense bonuses, read each time it is shown and, while it is
+/// open, each time the equipment changes (PlayerController.EquipItem).
 /// </summary>
 public class UI_CharacterInfo : MonoBehaviour
 {

@@ -280,7 +280,7 @@ public static partial class Scene
         item.text = item.gameObject.AddComponent<TextMeshProUGUI>();
         messages.message = item;
 
-        hud.itemInfo = InfoPanel("ItemInfo", canvas);
+        hud.itemInfo = InfoPanel("ItemInfo", hud.inventoryHUD.transform);
         hud.craftInfo = InfoPanel("CraftInfo", canvas);
 
         var over = Node("Gameover", canvas).AddComponent<UI_Gameover>();
@@ -333,15 +333,15 @@ public static partial class Scene
         hud.flash.gameObject.SetActive(false);
     }
 
-    static UI_ItemInfo InfoPanel(string name, Transform canvas)
+    static UI_ItemInfo InfoPanel(string name, Transform parent)
     {
-        var info = Node(name, canvas).AddComponent<UI_ItemInfo>();
+        var info = Node(name, parent).AddComponent<UI_ItemInfo>();
         var texts = new List<TextMeshProUGUI>();
         var images = new List<Image>();
         for (int i = 0; i < 3; i++)
         {
             texts.Add(Label("Material" + i, info.transform));
-            images.Add(Picture("MaterialImage" + i, info.transform));
+            images.Add(Picture("MaterialImage" + i, texts[i].transform));
         }
         info.matsText = texts.ToArray();
         info.matsImage = images.ToArray();

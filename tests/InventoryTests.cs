@@ -23,10 +23,11 @@ public class InventoryTests
     [Fact]
     public void Dragging_merges_stacks_that_fit_and_swaps_the_rest()
     {
-        var game = new Game().Hero("Bob", 0, (14, 95), (14, 10), (14, 4), (4, 1));
-        game.Play(Bag + Drive.Drag("Slots/Slot_0", "Slots/Slot_1") + Drive.Drag("Slots/Slot_2", "Slots/Slot_0")
-            + Drive.Drag("Slots/Slot_3", "Slots/Slot_1") + "click InventoryHUD/Close;" + Drive.Leave);
-        Assert.Equal(new[] { (14, 14), (4, 1), (-1, 0), (14, 95) }, game.Inventory().Take(4));
+        var game = new Game().Hero("Bob", 0, (14, 95), (14, 10), (14, 4), (4, 1), (10008, 3));
+        game.Play(Game.Solo + ";" + Moves.Hold(4) + ";click Bag;" + Drive.Drag("Slots/Slot_0", "Slots/Slot_1") + Drive.Drag("Slots/Slot_2", "Slots/Slot_0")
+            + Drive.Drag("Slots/Slot_3", "Slots/Slot_1") + Drive.Drag("Slots/Slot_0", "Slots/Slot_4") + "click InventoryHUD/Close;click Attack;" + Drive.Leave);
+        // The wood dropped on the wielded potion's slot is wielded: no potion cast from it.
+        Assert.Equal(new[] { (10008, 3), (4, 1), (-1, 0), (14, 95), (14, 14) }, game.Inventory().Take(5));
     }
 
     [Fact]
@@ -91,12 +92,12 @@ public class InventoryTests
     public void Equipment()
     {
         var game = new Game().Hero("Bob", 0, (8, 1));
-        game.Play(Bag + Drive.Drag("Slots/Slot_0", "HelmSlot") + "click Character;screen;click InventoryHUD/Close;" + Drive.Leave);
+        game.Play(Bag + Drive.Drag("Slots/Slot_0", "HelmSlot") + "screen;click InventoryHUD/Close;" + Drive.Leave);
         Assert.Contains("player hp 20/25", game.Screen);
         Assert.Contains("hpText \"HP 25\"", game.Screen);
         Assert.Contains("defenseText \"DEF +1\"", game.Screen);
 
-        var s = Game.Screens(game.Play(Bag + "screen;" + Drive.Drag("HelmSlot", "Slots/Slot_3") + "click Character;screen"));
+        var s = Game.Screens(game.Play(Bag + "screen;" + Drive.Drag("HelmSlot", "Slots/Slot_3") + "screen"));
         Assert.Contains("HelmSlot:\n        itemImage [Helm]", s[1]);        // reloaded
         Assert.Contains("player hp 25/25", s[1]);
         Assert.DoesNotContain("HelmSlot", s[2]);
@@ -146,15 +147,15 @@ public class InventoryTests
     }
 
     [Fact]
-    public void Storage_merges_stacks_both_ways()
+    public void Storage_merges_stacks_both_ways_and_what_it_swaps_onto_the_wielded_slot_is_wielded()
     {
-        var game = new Game().Hero("Bob", 0, (14, 10), (14, 3));
-        game.Save(new List<InventoryItem> { new InventoryItem { assetId = 14, quantity = 5 }, new InventoryItem { assetId = 14, quantity = 7 } }, "character.es?tag=storage_pSlot0");
-        game.Play(Game.Solo + ";click StorageBox;" + Drive.Drag("Slots/Slot_0", "StorageSlot_0") + Drive.Drag("StorageSlot_1", "Slots/Slot_1")
-            + "click InventoryHUD/Close;" + Drive.Leave);
+        var game = new Game().Hero("Bob", 0, (14, 10), (14, 3), (10008, 3));
+        game.Save(new List<InventoryItem> { new InventoryItem { assetId = 14, quantity = 5 }, new InventoryItem { assetId = 14, quantity = 7 }, new InventoryItem { assetId = 15, quantity = 4 } }, "character.es?tag=storage_pSlot0");
+        game.Play(Game.Solo + ";" + Moves.Hold(2) + ";click StorageBox;" + Drive.Drag("Slots/Slot_0", "StorageSlot_0") + Drive.Drag("StorageSlot_1", "Slots/Slot_1")
+            + Drive.Drag("StorageSlot_2", "Slots/Slot_2") + "click InventoryHUD/Close;click Attack;" + Drive.Leave);
         var box = game.Load<List<InventoryItem>>("character.es?tag=storage_pSlot0");
-        Assert.Equal(new[] { (14, 15), (-1, 0) }, box.Take(2).Select(i => (i.assetId, i.quantity)));
-        Assert.Equal(new[] { (-1, 0), (14, 10) }, game.Inventory().Take(2));
+        Assert.Equal(new[] { (14, 15), (-1, 0), (10008, 3) }, box.Take(3).Select(i => (i.assetId, i.quantity)));
+        Assert.Equal(new[] { (-1, 0), (14, 10), (15, 4) }, game.Inventory().Take(3));
     }
 }
 

@@ -17,13 +17,18 @@ public class ShopTests
     }
 
     [Fact]
-    public void Unsellable_items_are_refused()
+    public void Unsellable_items_and_sales_with_no_room_for_the_coins_are_refused()
     {
         var game = new Game().Hero("Bob", 0, (1, 25), (17, 1), (3, 2));
         game.Play(Game.Solo + ";click Sell;" + Drive.Drag("Slots/Slot_0", "SellSlot") + Drive.Drag("Slots/Slot_1", "SellSlot")
             + Drive.Drag("Slots/Slot_2", "SellSlot") + "click InventoryHUD/Close;" + Drive.Leave);
         Assert.Equal(3, game.Output.Split("[message] Can't sell this").Length - 1);
         Assert.Equal(new[] { (1, 25), (17, 1), (3, 2) }, game.Inventory().Take(3));
+
+        game = new Game().Hero("Bob", 0, new[] { (8, 1) }.Concat(Enumerable.Repeat((14, 5), 24)).ToArray());
+        game.Play(Game.Solo + ";click Sell;" + Drive.Drag("Slots/Slot_0", "SellSlot") + "click InventoryHUD/Close;" + Drive.Leave);
+        Assert.Contains("[message] Inventory full", game.Output);
+        Assert.Equal((8, 1), game.Inventory()[0]);
     }
 
     [Fact]
