@@ -4,7 +4,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>
 /// One zone of the map. Entering moves the player to its entry point, opens its exit portals and
-/// (on the host) spawns its enemies and resource nodes; leaving or a reset clears what it spawned
+/// spawns its resource nodes and (on the host) its enemies; leaving or a reset clears what it spawned
 /// and closes its portals. Enemies come back a while after the last one dies.
 /// </summary>
 public class Zone : MonoBehaviour
@@ -41,6 +41,7 @@ public class Zone : MonoBehaviour
 		{
 			Spawn();
 		}
+		SpawnNodes();
 		for (int i = 0; i < portals.Length; i++)
 		{
 			if (portals[i].exit)
@@ -83,21 +84,39 @@ public class Zone : MonoBehaviour
 		PhotonNetwork.player.SetCustomProperties(property);
 	}
 
+	/// <summary>
+	/// Online the master makes the enemies for every player; each one tells its zone by its
+	/// instantiation data.
+	/// </summary>
 	void Spawn()
 	{
 		for (int i = 0; i < enemySpots.Length && enemies.Length > 0; i++)
 		{
 			ItemAsset asset = enemies[i % enemies.Length];
+			if (!PhotonNetwork.offlineMode)
+			{
+				PhotonNetwork.InstantiateSceneObject(asset.prefab.name, transform.position + (Vector3)enemySpots[i], Quaternion.identity, 0, new object[] { zoneAsset.zoneId });
+				continue;
+			}
 			Enemy enemy = FastPoolManager.GetPool(asset.id, asset.prefab).FastInstantiate(transform).GetComponent<Enemy>();
 			enemy.zoneId = zoneAsset.zoneId;
 			enemy.Init(enemySpots[i]);
 			AddEnemySpawned(enemy);
 		}
+	}
+
+	/// <summary>
+	/// Every player makes the same nodes.
+	/// </summary>
+	void SpawnNodes()
+	{
 		for (int i = 0; i < resourceSpots.Length && resources.Length > 0; i++)
 		{
 			ItemAsset asset = resources[i % resources.Length];
 			Resource node = FastPoolManager.GetPool(asset.id, asset.prefab).FastInstantiate(transform).GetComponent<Resource>();
 			node.myZone = this;
+			// The spot's index, the same for every player, so a hit sent to the others finds this node.
+			node.networkObjectId = -1 - i;
 			node.Init(resourceSpots[i].x, resourceSpots[i].y);
 			AddSpawned(node);
 		}

@@ -211,6 +211,7 @@ public static partial class Scene
         var enemy = go.AddComponent<T>();
         enemy.itemAsset = asset;
         enemy.unit = unit;
+        PhotonNetwork.Prefabs[go.name] = go;
         return go;
     }
 

@@ -83,10 +83,14 @@ public class NetworkTests
     public void Joining_a_started_game_enters_it_at_once()
     {
         var game = Bob();
-        game.Play("peer join u2 Ann 1 r1;peer room r1 started true;" + Online + "click FindGame;wait 2;screen");
+        game.Play("peer join u2 Ann 1 r1;peer room r1 started true;peer set u2 zone 0;" + Online + "click FindGame;wait 2;screen;"
+            + "peer instantiate Slime 106 0 0;move Player(Clone) -3 4;click Attack;peer call Forest RPCNodeTakeDamage -1 2;wait 0.5;screen");
         Assert.Contains("GameHUD:", game.Screen);
         Assert.DoesNotContain("MultiplayerMenu", game.Screen);
-        Assert.Contains("Player(u2) (0, 0, 0) player u2 (remote)", game.Screen);
+        Assert.Contains("Player(u2) (0, 0, 0) player u2 (remote)", Screens(game)[0]);
+        // In the host's zone: the host's enemy, and our own nodes under the ids the host's hits carry.
+        Assert.Contains("Slime(Clone) (106, 0, 0) enemy hp 12", game.Screen);
+        Assert.Contains("Tree(Clone) (102, 0, -5) resource hp 2", game.Screen);
     }
 
     [Fact]
@@ -124,6 +128,7 @@ public class NetworkTests
         var game = Bob();
         game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;" + ServicesTests.DieInForest
             + "move Player(Clone) 140 0;move Player(u2) 139.5 0;wait 1;screen;wait 3;screen");
+        Assert.Contains("[rpc to others] instantiate Slime (106, 0, 0) 0", game.Output);
         Assert.Contains("counter (140, 0, 0) \"2\"", Screens(game)[0]);
         Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", game.Screen);
     }

@@ -1,4 +1,4 @@
-// Stand-in for the other players of Photon PUN classic: the console's "peer" commands make remote players come and go, set player and room properties, call RPCs on our objects and send friend requests.
+// Stand-in for the other players of Photon PUN classic: the console's "peer" commands make remote players come and go, set player and room properties, call RPCs on our objects, make the master's objects and send friend requests.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -8,7 +8,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public static class PhotonConsole
 {
-    const string Usage = "peer join <uid> [nickname] [race] [room] | leave <uid> | set <uid> <key> <value> | room <room> <key> <value> | call <object> <method> [args] | request <uid> <nickname>";
+    const string Usage = "peer join <uid> [nickname] [race] [room] | leave <uid> | set <uid> <key> <value> | room <room> <key> <value> | call <object> <method> [args] | instantiate <prefab> <x> <y> [data] | request <uid> <nickname>";
 
     /// <summary>The words after "peer".</summary>
     public static void Peer(string[] args)
@@ -20,6 +20,7 @@ public static class PhotonConsole
             case "set": Set(Find(args[1]), args[2], args[3]); break;
             case "room": SetRoom(PhotonNetwork.rooms.First(r => r.name == args[1]), args[2], args[3]); break;
             case "call": Call(args[1], args[2], args.Skip(3).ToArray()); break;
+            case "instantiate": Instantiate(args[1], new Vector3(float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture), 0), args.Skip(4).Select(Value).ToArray()); break;
             case "request":
                 Host.Log.Write("[network] friend request from " + args[1] + " (" + args[2] + ")");
                 PhotonNetwork.Send("OnFriendRequest", args[1], args[2]);
@@ -119,6 +120,18 @@ public static class PhotonConsole
         if (int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out int n)) return n;
         if (bool.TryParse(word, out bool b)) return b;
         return word;
+    }
+
+    /// <summary>
+    /// The master's scene object arriving on our side, as our master prints it for the others: prefab, x, y, then its instantiation data.
+    /// Its first state (position, rotation) comes with it; no later one does.
+    /// </summary>
+    static void Instantiate(string prefab, Vector3 position, object[] data)
+    {
+        var go = PhotonNetwork.Make(prefab, position, Quaternion.identity, 0, data.Length == 0 ? null : data);
+        Host.Log.Write("[network] the master instantiated " + go.name);
+        foreach (var b in go.components.OfType<UnityEngine.MonoBehaviour>().ToArray())
+            Host.Messages.Call(b, "OnPhotonSerializeView", new PhotonStream(false, new object[] { position, Quaternion.identity }), new PhotonMessageInfo());
     }
 
     /// <summary>A remote player's RPC arriving on our object: the [PunRPC] method of that name, its arguments read from the words.</summary>

@@ -241,7 +241,7 @@ public static class PhotonNetwork
     /// <summary>Makes the named prefab as a scene object: it belongs to whoever is master.</summary>
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data = null)
     {
-        if (othersHere) Host.Log.Write("[rpc to others] instantiate " + prefabName);
+        if (othersHere) Host.Log.Write("[rpc to others] instantiate " + prefabName + " " + position + (data == null ? "" : " " + string.Join(" ", data)));
         return Make(prefabName, position, rotation, 0, data);
     }
 
@@ -258,7 +258,7 @@ public static class PhotonNetwork
     /// Like PUN, the owner, data and place are put on the prefab while it is cloned, so the clone's Awake already sees them;
     /// the clone's views get fresh ids when first asked.
     /// </summary>
-    static GameObject Make(string prefabName, Vector3 position, Quaternion rotation, int ownerId, object[] data)
+    internal static GameObject Make(string prefabName, Vector3 position, Quaternion rotation, int ownerId, object[] data)
     {
         var prefab = Prefabs[prefabName];
         var views = prefab.GetComponentsInChildren<PhotonView>(true);
