@@ -217,7 +217,8 @@ public class PlayerController : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Defense takes off damage down to 1. Returns true when this hit killed the player.
+	/// Defense takes off damage down to 1. Returns true when this hit killed the player. A remote
+	/// avatar only shows the hit; its owner's game takes it.
 	/// </summary>
 	public bool TakeDamage(int damage)
 	{
@@ -226,9 +227,13 @@ public class PlayerController : Photon.MonoBehaviour
 			return false;
 		}
 		int dmg = Mathf.Max(1, damage - stats.ExtraDefenseValue);
-		bool alive = stats.TakeDamage(dmg);
 		ShowText(dmg, false);
 		playerSprite.Flash();
+		if (!photonView.isMine)
+		{
+			return false;
+		}
+		bool alive = stats.TakeDamage(dmg);
 		UpdateBars();
 		if (!alive)
 		{
@@ -298,7 +303,7 @@ public class PlayerController : Photon.MonoBehaviour
 
 	public void AddStatus(StatusType status)
 	{
-		if (status != StatusType.None)
+		if (status != StatusType.None && photonView.isMine)
 		{
 			GameController.instance.hud.status.AddStatus((UnitStatus)((int)status - 1), statusTime);
 		}

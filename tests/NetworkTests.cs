@@ -84,13 +84,17 @@ public class NetworkTests
     {
         var game = Bob();
         game.Play("peer join u2 Ann 1 r1;peer room r1 started true;peer set u2 zone 0;" + Online + "click FindGame;wait 2;screen;"
-            + "peer instantiate Slime 106 0 0;move Player(Clone) -3 4;click Attack;peer call Forest RPCNodeTakeDamage -1 2;wait 0.5;screen");
+            + "peer instantiate Slime 106 0 0;move Player(Clone) -3 4;click Attack;peer call Forest RPCNodeTakeDamage -1 2;peer call Slime(Clone) RpcAttack 1 true;wait 0.5;screen");
         Assert.Contains("GameHUD:", game.Screen);
         Assert.DoesNotContain("MultiplayerMenu", game.Screen);
         Assert.Contains("Player(u2) (0, 0, 0) player u2 (remote)", Screens(game)[0]);
         // In the host's zone: the host's enemy, and our own nodes under the ids the host's hits carry.
         Assert.Contains("Slime(Clone) (106, 0, 0) enemy hp 12", game.Screen);
         Assert.Contains("Tree(Clone) (102, 0, -5) resource hp 2", game.Screen);
+        // The host's enemy hit the host: that leaves our HUD, status and analytics alone.
+        Assert.Contains("label \"20/20\"", game.Screen);
+        Assert.DoesNotContain("Poisoned", game.Screen);
+        Assert.DoesNotContain("[analytics] Dead", game.Output);
     }
 
     [Fact]
