@@ -252,6 +252,7 @@ public class PlayerController : Photon.MonoBehaviour
 		dead = true;
 		StopMoving();
 		GameController.instance.hud.status.Reset();
+		stats.ClearStatus();
 		resurrect.gameObject.SetActive(true);
 		SetProperty("dead", 1);
 		MyAnalytics.LogDead(GameController.instance.map.myCurrentZone.ToString(), "damage");
