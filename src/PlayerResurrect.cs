@@ -87,6 +87,7 @@ public class PlayerResurrect : MonoBehaviour
 		}
 
 		counter.gameObject.SetActive(false);
+		ressing = false;
 		if(player != null && player.dead){
 			player.Resurrect();
 		}

@@ -131,10 +131,15 @@ public class NetworkTests
     {
         var game = Bob();
         game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;" + ServicesTests.DieInForest
-            + "move Player(Clone) 140 0;move Player(u2) 139.5 0;wait 1;screen;wait 3;screen");
+            + "move Player(Clone) 140 0;move Player(u2) 139.5 0;wait 1;screen;wait 3;screen;move Player(u2) 130 0;peer call Slime(Clone) RpcAttack 1 true;"
+            + string.Concat(Enumerable.Repeat("peer call Slime(Clone) RpcAttack 1 false;", 10)) + "wait 1;move Player(u2) 139.5 0;wait 1;screen;wait 3;peer call Slime(Clone) RpcAttack 1 true;screen");
+        var s = Screens(game);
         Assert.Contains("[rpc to others] instantiate Slime (106, 0, 0) 0", game.Output);
-        Assert.Contains("counter (140, 0, 0) \"2\"", Screens(game)[0]);
-        Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", game.Screen);
+        Assert.Contains("counter (140, 0, 0) \"2\"", s[0]);
+        Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", s[1]);
+        // Dead again, poisoned: the teammate revives again, and the poison went with the death.
+        Assert.Contains("counter (140, 0, 0) \"2\"", s[2]);
+        Assert.Contains("Poisoned \"Poisoned\"", game.Screen);
     }
 
     [Fact]
