@@ -366,7 +366,7 @@ public class UI_Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the departed player's row by uid, then re-checks master status, since master may
+    /// Removes the departed player's shown row by uid, then re-checks master status, since master may
     /// have passed to this client.
     /// </summary>
     public void Disconnected(string uid)
@@ -375,7 +375,7 @@ public class UI_Menu : MonoBehaviour
         {
             for (int i = 0; i < multiplayerRoomList.childCount; i++)
             {
-                if (multiplayerRoomList.GetChild(i).GetComponent<UI_RoomListItem>().uid == uid)
+                if (multiplayerRoomList.GetChild(i).gameObject.activeSelf && multiplayerRoomList.GetChild(i).GetComponent<UI_RoomListItem>().uid == uid)
                 {
                     FastPoolManager.GetPool(playerListPrefab).FastDestroy(multiplayerRoomList.GetChild(i).gameObject);
                     break;

@@ -58,10 +58,13 @@ public class NetworkTests
     public void Join_and_leave_messages_name_the_player_in_the_chosen_language()
     {
         var game = Bob();
-        game.Play(Online + "click FindGame;wait 1;peer join u2 Ann 1;wait 1.5;peer leave u2;wait 0.5;screen", "--language", "ChineseTraditional");
+        game.Play(Online + "click FindGame;wait 1;peer join u2 Ann 1;peer join u3 Ivy 2;wait 1.5;peer leave u2;peer leave u3;peer join u2 Ann 1;wait 1.5;peer leave u2;wait 0.5;screen",
+            "--language", "ChineseTraditional");
         // The composed text is no key of the language file: shown as it is.
         Assert.Contains("Message(Clone)#1 \"Ann 加入了\"", game.Screen);
-        Assert.Contains("Message(Clone)#2 \"Ann 離開了\"", game.Screen);
+        Assert.Contains("Message(Clone)#3 \"Ann 離開了\"", game.Screen);
+        // Ann's row went, though rows the list took back earlier were Ann's and Ivy's.
+        Assert.DoesNotContain("\"Ann\"", game.Screen);
     }
 
     [Fact]
