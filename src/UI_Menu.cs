@@ -429,6 +429,7 @@ public class UI_Menu : MonoBehaviour
             friendsContainer.SetActive(false);
             addFriendButton.SetActive(false);
             refreshFriends.SetActive(false);
+            hideFriendsList.SetActive(false);
         }
     }
 

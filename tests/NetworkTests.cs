@@ -109,6 +109,10 @@ public class NetworkTests
         Assert.Contains("Message(Clone)#2 \"The game is full\"", game.Screen);
         Assert.Contains("[network] created room room1", game.Output);
         Assert.DoesNotContain("[network] joined room r1", game.Output);
+        // Joined from the friends list: in the room, Hide goes with the list.
+        game.Play("peer join u2 Ann 1 r1;" + Online + "click MultiplayerMenu/Friends;wait 0.5;click Join;wait 1;screen");
+        Assert.Contains("RoomRow(Clone)#2 \"Bob\"", game.Screen);
+        Assert.DoesNotContain("HideFriends", game.Screen);
     }
 
     [Fact]
