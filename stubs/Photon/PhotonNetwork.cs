@@ -121,8 +121,17 @@ public static class PhotonNetwork
         return true;
     }
 
+    /// <summary>As in PUN, rooms are made and joined only while connected and in no room; else the call fails at once.</summary>
+    static bool Ready(string operation)
+    {
+        if (online && local.room == null) return true;
+        Host.Log.Write("[network] " + operation + " failed: " + (online ? "already in room " + local.room.name : "not connected"));
+        return false;
+    }
+
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
+        if (!Ready("CreateRoom")) return false;
         if (roomName == null)
             do roomName = "room" + ++roomCount; while (rooms.Any(r => r.name == roomName));
         var made = new Room(roomName, roomOptions, gameVersion);
@@ -136,6 +145,7 @@ public static class PhotonNetwork
 
     public static bool JoinRoom(string roomName)
     {
+        if (!Ready("JoinRoom")) return false;
         var found = rooms.FirstOrDefault(r => r.name == roomName && r.version == gameVersion);
         if (found == null || found.full)
         {
@@ -151,6 +161,7 @@ public static class PhotonNetwork
     /// <summary>Joins an open, visible room of the same version that is not full; else the random join fails.</summary>
     public static bool JoinRandomRoom(ExitGames.Client.Photon.Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
+        if (!Ready("JoinRandomRoom")) return false;
         var found = rooms.FirstOrDefault(r => r.visible && !r.full && r.version == gameVersion);
         if (found == null)
         {
