@@ -54,7 +54,8 @@ public class FriendsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Online, the other player is also sent a friend request.
+	/// Online, the other player is also sent a friend request, unless it is that player's request
+	/// being accepted (ServerController.AcceptFriendRequest answers that one).
 	/// </summary>
 	public void AddFriend(string uid, string nickname, bool save)
 	{
@@ -63,7 +64,7 @@ public class FriendsController : MonoBehaviour
 		{
 			Save();
 		}
-		if (!PhotonNetwork.offlineMode)
+		if (!PhotonNetwork.offlineMode && !GameController.instance.server.friendRequest.list.GetComponentsInChildren<UI_FriendRequestAction>().Any(r => r.requester == uid))
 		{
 			PhotonNetwork.SendFriendRequest(uid);
 		}
