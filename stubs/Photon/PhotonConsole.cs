@@ -128,6 +128,11 @@ public static class PhotonConsole
     /// </summary>
     static void Instantiate(string prefab, Vector3 position, object[] data)
     {
+        if (!PhotonNetwork.Prefabs.ContainsKey(prefab))
+        {
+            Host.Log.Write("[network] no prefab " + prefab);
+            return;
+        }
         var go = PhotonNetwork.Make(prefab, position, Quaternion.identity, 0, data.Length == 0 ? null : data);
         Host.Log.Write("[network] the master instantiated " + go.name);
         foreach (var b in go.components.OfType<UnityEngine.MonoBehaviour>().ToArray())
