@@ -220,7 +220,8 @@ public class PlayerController : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// Defense takes off damage down to 1. Returns true when this hit killed the player.
+	/// Defense takes off damage down to 1. Returns true when this hit killed the player. A remote
+	/// avatar only shows the hit; its owner's game takes it.
 	/// </summary>
 	public bool TakeDamage(int damage)
 	{
@@ -229,9 +230,13 @@ public class PlayerController : Photon.MonoBehaviour
 			return false;
 		}
 		int dmg = Mathf.Max(1, damage - stats.ExtraDefenseValue);
-		bool alive = stats.TakeDamage(dmg);
 		ShowText(dmg, false);
 		playerSprite.Flash();
+		if (!photonView.isMine)
+		{
+			return false;
+		}
+		bool alive = stats.TakeDamage(dmg);
 		UpdateBars();
 		if (!alive)
 		{
@@ -250,6 +255,7 @@ public class PlayerController : Photon.MonoBehaviour
 		dead = true;
 		StopMoving();
 		GameController.instance.hud.status.Reset();
+		stats.ClearStatus();
 		resurrect.gameObject.SetActive(true);
 		SetProperty("dead", 1);
 		MyAnalytics.LogDead(GameController.instance.map.myCurrentZone.ToString(), "damage");
@@ -301,7 +307,7 @@ public class PlayerController : Photon.MonoBehaviour
 
 	public void AddStatus(StatusType status)
 	{
-		if (status != StatusType.None)
+		if (status != StatusType.None && photonView.isMine)
 		{
 			GameController.instance.hud.status.AddStatus((UnitStatus)((int)status - 1), statusTime);
 		}

@@ -58,10 +58,13 @@ public class NetworkTests
     public void Join_and_leave_messages_name_the_player_in_the_chosen_language()
     {
         var game = Bob();
-        game.Play(Online + "click FindGame;wait 1;peer join u2 Ann 1;wait 1.5;peer leave u2;wait 0.5;screen", "--language", "ChineseTraditional");
+        game.Play(Online + "click FindGame;wait 1;peer join u2 Ann 1;peer join u3 Ivy 2;wait 1.5;peer leave u2;peer leave u3;peer join u2 Ann 1;wait 1.5;peer leave u2;wait 0.5;screen",
+            "--language", "ChineseTraditional");
         // The composed text is no key of the language file: shown as it is.
         Assert.Contains("Message(Clone)#1 \"Ann 加入了\"", game.Screen);
-        Assert.Contains("Message(Clone)#2 \"Ann 離開了\"", game.Screen);
+        Assert.Contains("Message(Clone)#3 \"Ann 離開了\"", game.Screen);
+        // Ann's row went, though rows the list took back earlier were Ann's and Ivy's.
+        Assert.DoesNotContain("\"Ann\"", game.Screen);
     }
 
     [Fact]
@@ -83,10 +86,18 @@ public class NetworkTests
     public void Joining_a_started_game_enters_it_at_once()
     {
         var game = Bob();
-        game.Play("peer join u2 Ann 1 r1;peer room r1 started true;" + Online + "click FindGame;wait 2;screen");
+        game.Play("peer join u2 Ann 1 r1;peer room r1 started true;peer set u2 zone 0;" + Online + "click FindGame;wait 2;screen;"
+            + "peer instantiate Slime 106 0 0;move Player(Clone) -3 4;click Attack;peer call Forest RPCNodeTakeDamage -1 2;peer call Slime(Clone) RpcAttack 1 true;wait 0.5;screen");
         Assert.Contains("GameHUD:", game.Screen);
         Assert.DoesNotContain("MultiplayerMenu", game.Screen);
-        Assert.Contains("Player(u2) (0, 0, 0) player u2 (remote)", game.Screen);
+        Assert.Contains("Player(u2) (0, 0, 0) player u2 (remote)", Screens(game)[0]);
+        // In the host's zone: the host's enemy, and our own nodes under the ids the host's hits carry.
+        Assert.Contains("Slime(Clone) (106, 0, 0) enemy hp 12", game.Screen);
+        Assert.Contains("Tree(Clone) (102, 0, -5) resource hp 2", game.Screen);
+        // The host's enemy hit the host: that leaves our HUD, status and analytics alone.
+        Assert.Contains("label \"20/20\"", game.Screen);
+        Assert.DoesNotContain("Poisoned", game.Screen);
+        Assert.DoesNotContain("[analytics] Dead", game.Output);
     }
 
     [Fact]
@@ -98,6 +109,10 @@ public class NetworkTests
         Assert.Contains("Message(Clone)#2 \"The game is full\"", game.Screen);
         Assert.Contains("[network] created room room1", game.Output);
         Assert.DoesNotContain("[network] joined room r1", game.Output);
+        // Joined from the friends list: in the room, Hide goes with the list.
+        game.Play("peer join u2 Ann 1 r1;" + Online + "click MultiplayerMenu/Friends;wait 0.5;click Join;wait 1;screen");
+        Assert.Contains("RoomRow(Clone)#2 \"Bob\"", game.Screen);
+        Assert.DoesNotContain("HideFriends", game.Screen);
     }
 
     [Fact]
@@ -123,9 +138,15 @@ public class NetworkTests
     {
         var game = Bob();
         game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;" + ServicesTests.DieInForest
-            + "move Player(Clone) 140 0;move Player(u2) 139.5 0;wait 1;screen;wait 3;screen");
-        Assert.Contains("counter (140, 0, 0) \"2\"", Screens(game)[0]);
-        Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", game.Screen);
+            + "move Player(Clone) 140 0;move Player(u2) 139.5 0;wait 1;screen;wait 3;screen;move Player(u2) 130 0;peer call Slime(Clone) RpcAttack 1 true;"
+            + string.Concat(Enumerable.Repeat("peer call Slime(Clone) RpcAttack 1 false;", 10)) + "wait 1;move Player(u2) 139.5 0;wait 1;screen;wait 3;peer call Slime(Clone) RpcAttack 1 true;screen");
+        var s = Screens(game);
+        Assert.Contains("[rpc to others] instantiate Slime (106, 0, 0) 0", game.Output);
+        Assert.Contains("counter (140, 0, 0) \"2\"", s[0]);
+        Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", s[1]);
+        // Dead again, poisoned: the teammate revives again, and the poison went with the death.
+        Assert.Contains("counter (140, 0, 0) \"2\"", s[2]);
+        Assert.Contains("Poisoned \"Poisoned\"", game.Screen);
     }
 
     [Fact]
