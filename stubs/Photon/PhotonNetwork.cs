@@ -23,7 +23,6 @@ public static class PhotonNetwork
     internal static readonly List<PhotonPlayer> peers = new List<PhotonPlayer>();
     internal static readonly List<Spawn> spawns = new List<Spawn>();
     internal static readonly List<(PhotonPlayer owner, GameObject go)> remoteObjects = new List<(PhotonPlayer, GameObject)>();
-    internal static int lastViewId;
     static readonly PhotonPlayer local = new PhotonPlayer(1, true, "");
     static bool offline = true, online;
     static string gameVersion;
@@ -266,8 +265,7 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// Like PUN, the owner, data and place are put on the prefab while it is cloned, so the clone's Awake already sees them;
-    /// the clone's views get fresh ids when first asked.
+    /// Like PUN, the owner, data and place are put on the prefab while it is cloned, so the clone's Awake already sees them.
     /// </summary>
     internal static GameObject Make(string prefabName, Vector3 position, Quaternion rotation, int ownerId, object[] data)
     {

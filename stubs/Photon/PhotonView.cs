@@ -22,19 +22,8 @@ namespace Photon
 
 public class PhotonView : Photon.MonoBehaviour
 {
-    [NoCopy] int id;
     /// <summary>0: a scene object, which belongs to the master client.</summary>
     public int ownerId;
-
-    /// <summary>Given when first asked, so views cloned from a prefab get their own.</summary>
-    public int viewID
-    {
-        get
-        {
-            if (id == 0) id = ++PhotonNetwork.lastViewId;
-            return id;
-        }
-    }
 
     public object[] instantiationData { get; set; }
 
