@@ -215,6 +215,8 @@ public class NetworkManager : Photon.PunBehaviour {
 	}
 	
 	void OnLeftRoom() {
+		// The next room created does not start as already started.
+		roomProperties["started"] = false;
 		GameController.instance.hud.menu.Connected(false);
 	}
 	

@@ -35,6 +35,7 @@ public class PlayerResurrect : MonoBehaviour
 	void OnDisable(){
 		myTransform.DOKill();
 		if(resRoutine != null) Timing.KillCoroutines(resRoutine);
+		ressing = false;
 		col.Clear();
 	}
 

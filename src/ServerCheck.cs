@@ -6,7 +6,7 @@ public class ServerCheck : MonoBehaviour {
 	public string url = "http://www.examplestudio.example/app/check.php?a=survival2";
 	public static double TS;
 	public static bool UPDATED;
-	public static float SERVERVER;
+	public static System.Version SERVERVER;
 	public static bool NEEDUPDATE;
 
 	WaitForSeconds retry = new WaitForSeconds(120f);
@@ -32,7 +32,7 @@ public class ServerCheck : MonoBehaviour {
                 // Expects "timestamp,version,flag"; the flag equal to 1 means an update is needed.
                 string[] rows = hs_get.text.Split(",".ToCharArray()); ;
                 TS = int.Parse(rows[0]);
-                SERVERVER = float.Parse(rows[1]);
+                SERVERVER = System.Version.Parse(rows[1]);
                 NEEDUPDATE = int.Parse(rows[2]) == 1;
 				UPDATED = true;
 			}else{

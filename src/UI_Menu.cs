@@ -141,7 +141,7 @@ public class UI_Menu : MonoBehaviour
 
         // Solo play is blocked only when the server flags an update and reports a higher version
         // than this build.
-        if (ServerCheck.NEEDUPDATE && ServerCheck.SERVERVER > float.Parse(Definitions.VERSION))
+        if (ServerCheck.NEEDUPDATE && ServerCheck.SERVERVER > System.Version.Parse(Definitions.VERSION))
         {
             GameController.instance.hud.yesNoPrompt.ShowPrompt(GameController.instance.lang.Translate("Please update to the latest version to play."), GameController.instance.UpdateNow, GameController.instance.lang.Translate("Update"), null, GameController.instance.lang.Translate("Cancel"));
         }
@@ -168,9 +168,8 @@ public class UI_Menu : MonoBehaviour
         }
         else
         {
-            // The version string is parsed as a float, so versions compare as decimals; "1.10"
-            // counts as lower than "1.9".
-            if(ServerCheck.SERVERVER > float.Parse(Definitions.VERSION))
+            // Versions compare part by part, so "1.10" counts as higher than "1.9".
+            if(ServerCheck.SERVERVER > System.Version.Parse(Definitions.VERSION))
             {
                 GameController.instance.hud.yesNoPrompt.ShowPrompt(GameController.instance.lang.Translate("Please update to the latest version to play online."), GameController.instance.UpdateNow, GameController.instance.lang.Translate("Update"), null, GameController.instance.lang.Translate("Cancel"));
             }

@@ -13,6 +13,8 @@ public sealed class Game
     static readonly string program = Path.Combine(AppContext.BaseDirectory, "Game.dll");
     public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public string Output = "";
+    /// <summary>Environment variables of the runs, such as the locale.</summary>
+    public readonly Dictionary<string, string> Environment = new();
 
     public Game() { Directory.CreateDirectory(Data); }
 
@@ -21,6 +23,7 @@ public sealed class Game
     {
         var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         foreach (var a in new[] { program, "--data", Data, "--seed", "1" }.Concat(settings)) info.ArgumentList.Add(a);
+        foreach (var e in Environment) info.Environment[e.Key] = e.Value;
         using var process = Process.Start(info);
         var error = process.StandardError.ReadToEndAsync();
         process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");

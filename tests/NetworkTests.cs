@@ -52,6 +52,14 @@ public class NetworkTests
         Assert.Contains("ReadyScreen:", game.Screen);
         Assert.DoesNotContain("[network] connected", game.Output);
         Assert.Contains("[url opened] market://details?id=com.examplestudio.survival", game.Output);
+        // Versions compare part by part: 1.10 is newer than 1.7.
+        game.Play(Online + "screen", "--serverVersion", "1.10");
+        Assert.Contains("Text \"Please update to the latest version to play online.\"", game.Screen);
+        Assert.DoesNotContain("[network] connected", game.Output);
+        // A locale with a decimal comma reads the server's version all the same.
+        game.Environment["LC_ALL"] = "fr_FR.UTF-8";
+        game.Play(Online);
+        Assert.Contains("[network] connected, version 1.7", game.Output);
     }
 
     [Fact]
@@ -147,6 +155,12 @@ public class NetworkTests
         // Dead again, poisoned: the teammate revives again, and the poison went with the death.
         Assert.Contains("counter (140, 0, 0) \"2\"", s[2]);
         Assert.Contains("Poisoned \"Poisoned\"", game.Screen);
+        // Revived by an ad while a teammate counted: the next death, the teammate still close, is
+        // counted down and revived again.
+        game.Play(Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;peer set u2 dead 1;wait 1.5;click StartGame;wait 2;" + ServicesTests.DieInForest
+            + "move Player(Clone) 140 0;peer set u2 dead 0;move Player(u2) 140 1;wait 1.5;click AdRevive;wait 0.5;"
+            + string.Concat(Enumerable.Repeat("peer call Slime(Clone) RpcAttack 1 false;", 10)) + "wait 4;screen");
+        Assert.Contains("Player(Clone) (140, 0, 0) player hp 20/20", game.Screen);
     }
 
     [Fact]
