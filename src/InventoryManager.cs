@@ -494,16 +494,14 @@ public class InventoryManager : MonoBehaviour
 			{
 				if(inventory[i].quantity >= closeTally) // Used enough to finish
 				{
-					bool wasStack = inventory[i].asset.stackable;
-
 					if(RemoveItemsFromSlot(i, closeTally))
 					{
 						hasItemsStill = true;
 					}
 					
-					// A non-stackable item leaves its slot empty once used, so the other slots are
-					// searched for another copy.
-					if(!wasStack)
+					// When this slot is left empty (a used non-stackable item always leaves it so),
+					// the other slots are searched for more.
+					if(!hasItemsStill)
 					{
 						hasItemsStill = HaveItems(id, 1);
 					}
@@ -586,7 +584,7 @@ public class InventoryManager : MonoBehaviour
 
 	public bool DropSlotItem()
 	{
-		if(selectedSlotIndex >= 0 && selectedSlotIndex < inventory.Count && inventory[selectedSlotIndex].asset.discardable)
+		if(selectedSlotIndex >= 0 && selectedSlotIndex < inventory.Count && inventory[selectedSlotIndex].asset != null && inventory[selectedSlotIndex].asset.discardable)
 		{
 			// Sign follows the player's facing, so the item is thrown in front of them.
 			int broadness = GameController.instance.player.Left ? -270 : 270;

@@ -81,9 +81,9 @@ public class ItemDrop : Objects {
                     GameController.instance.hud.message.Show(Definitions.kInventoryFullText, true);
                     if (!localDrop) {
                         if (PhotonNetwork.isMasterClient) {
-                            RpcEnableCollider();
+                            photonView.RPC("RpcEnableCollider", PhotonTargets.All, new object[0]);
                         } else {
-                            photonView.RPC("RpcEnableCollider", PhotonTargets.MasterClient, new object[0]);
+                            photonView.RPC("RpcEnableCollider", PhotonTargets.Others, new object[0]);
                             rigid.AddForce(dropForce);
                         }
                     }

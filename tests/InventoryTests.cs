@@ -18,6 +18,11 @@ public class InventoryTests
         Assert.Contains("Slot_1:\n        itemImage [Wood]\n        itemQuantity \"15\"", game.Screen);
         Assert.Contains("desc \"Wood description\"", game.Screen);   // item info
         Assert.Equal(new[] { (-1, 0), (14, 15), (4, 1) }, game.Inventory().Take(3));
+        // A held hotkey used up before its release drops nothing.
+        game = new Game().Hero("Bob", 0, (10008, 1));
+        game.Play(Game.Solo + ";click HotKeys/Slot_0 Down;click Attack;pointer world;click HotKeys/Slot_0 Up");
+        Assert.Contains("[message] Can't drop this", game.Output);
+        Assert.DoesNotContain("Exception", game.Output);
     }
 
     [Fact]
@@ -44,6 +49,11 @@ public class InventoryTests
         Assert.Contains("[message] Inventory full", game.Output);
         Assert.Contains("drop Wood", game.Screen);
         Assert.DoesNotContain("Looted Wood", game.Output);
+        // Online, the host that has no room hands the drop back to every player.
+        game = new Game().Hero("Bob", 0, new[] { (14, 10), (15, 15) }.Concat(Enumerable.Repeat((4, 1), 23)).ToArray());
+        game.Play(NetworkTests.Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;move Player(u2) -20 0;" + drop
+            + "click Bag;click Slots/Slot_1 Down;click Slots/Slot_1 Up;click Split1;click InventoryHUD/Close;wait 2;move Player(Clone) 1 0.9;wait 1");
+        Assert.Contains("[rpc to others] Drop_Wood(Clone).RpcEnableCollider()", game.Output);
     }
 
     [Fact]
