@@ -17,7 +17,7 @@ public class DamageText : UnityEngine.MonoBehaviour {
         }
         pos.z = -20f;
         myTransform.position = pos;
-        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOLocalMoveY(myTransform, pos.y + UnityEngine.Random.Range(1f, 1.5f), UnityEngine.Random.Range(0.5f, 1f), false), new DG.Tweening.TweenCallback(KillText));
+        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOLocalMoveY(myTransform, myTransform.localPosition.y + UnityEngine.Random.Range(1f, 1.5f), UnityEngine.Random.Range(0.5f, 1f), false), new DG.Tweening.TweenCallback(KillText));
         DG.Tweening.ShortcutExtensionsTextMeshPro.DOFade(text, 0.5f, 2f);
     }
     private void KillText() {

@@ -458,13 +458,13 @@ public class Enemy : Unit
 	}
 
 	/// <summary>
-	/// Uses targetTransform without a null check, so it must only be read while a target is set.
+	/// False without a target transform, which GetTrap clears when the target went inactive.
 	/// </summary>
 	bool CanJumpFromNoAttack
 	{
 		get
 		{
-			if(unit.canJump == true && canJump == true && Vector2.Distance ((Vector2)myTransform.position, (Vector2)targetTransform.position) <= unit.jumpDistanceCheck)
+			if(unit.canJump == true && canJump == true && targetTransform != null && Vector2.Distance ((Vector2)myTransform.position, (Vector2)targetTransform.position) <= unit.jumpDistanceCheck)
 			{
 				return true;
 			}

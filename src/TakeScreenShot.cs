@@ -101,6 +101,7 @@ public class TakeScreenShot : MonoBehaviour
 		screenTexture.Apply();
 
 		Texture2D resized = ScaleTexture(screenTexture, width, height);
+		Destroy(screenTexture);
 
 		imageData = resized.EncodeToPNG();
 		RenderTexture.active = null;

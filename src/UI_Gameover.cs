@@ -84,6 +84,7 @@ public class UI_Gameover : MonoBehaviour
         else
         {
             this.score.text = score.ToString();
+            this.score.gameObject.SetActive(true);
         }
         adReviveButton.SetActive(AdManager.instance.AdIsReady());
         menuButtonText.text = GameController.instance.lang.Translate("Leave Game");

@@ -72,7 +72,7 @@ public class UI_InventorySlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the selection and any drag image so a disabled slot does not leave a floating item
+    /// Clears the selection and ends any drag so a disabled slot does not leave a floating item
     /// behind.
     /// </summary>
     private void OnDisable()
@@ -84,6 +84,7 @@ public class UI_InventorySlot : MonoBehaviour
         
         if (moving)
         {
+            moving = false;
             HideDragging();
         }
     }

@@ -109,5 +109,6 @@ public class ValController : MonoBehaviour {
 		else{
 			yield return null;
 		}
+		hs_get.Dispose();
 	}
 }

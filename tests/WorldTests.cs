@@ -129,6 +129,9 @@ public class WorldTests
         Assert.Contains("itemImage [Survival Token]", s[1]);
         Assert.DoesNotContain("Gameover", s[2]);
         Assert.Contains("Player(Clone) (0, 0, 0) player hp 20/20", s[2]);
+        // Outside survival the score is the day.
+        game.Play(Game.Solo + ";" + ServicesTests.DieInForest + "screen");
+        Assert.Contains("score \"1\"", game.Screen);
     }
 
     [Fact]
