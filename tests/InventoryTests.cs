@@ -43,16 +43,16 @@ public class InventoryTests
         game.Play(Game.Solo + ";" + drop + "wait 2;move Player(Clone) 1 0.9;wait 1;click Bag;click InventoryHUD/Close;" + Drive.Leave);
         Assert.Equal(new[] { (14, 10), (14, 95) }, game.Inventory().Take(2));
 
-        game = new Game().Hero("Bob", 0, new[] { (14, 10), (15, 15) }.Concat(Enumerable.Repeat((4, 1), 23)).ToArray());
-        game.Play(Game.Solo + ";" + drop + "click Bag;click Slots/Slot_1 Down;click Slots/Slot_1 Up;click Split1;click InventoryHUD/Close;"
-            + "wait 2;move Player(Clone) 1 0.9;wait 1;screen");
+        var full = new[] { (14, 10), (15, 15) }.Concat(Enumerable.Repeat((4, 1), 23)).ToArray();
+        var fillAndWalkOver = drop + "click Bag;click Slots/Slot_1 Down;click Slots/Slot_1 Up;click Split1;click InventoryHUD/Close;wait 2;move Player(Clone) 1 0.9;wait 1;";
+        game = new Game().Hero("Bob", 0, full);
+        game.Play(Game.Solo + ";" + fillAndWalkOver + "screen");
         Assert.Contains("[message] Inventory full", game.Output);
         Assert.Contains("drop Wood", game.Screen);
         Assert.DoesNotContain("Looted Wood", game.Output);
         // Online, the host that has no room hands the drop back to every player.
-        game = new Game().Hero("Bob", 0, new[] { (14, 10), (15, 15) }.Concat(Enumerable.Repeat((4, 1), 23)).ToArray());
-        game.Play(NetworkTests.Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;move Player(u2) -20 0;" + drop
-            + "click Bag;click Slots/Slot_1 Down;click Slots/Slot_1 Up;click Split1;click InventoryHUD/Close;wait 2;move Player(Clone) 1 0.9;wait 1");
+        game = new Game().Hero("Bob", 0, full);
+        game.Play(NetworkTests.Online + "click CreatePrivate;wait 1;peer join u2 Ann 1;wait 1.5;click StartGame;wait 2;move Player(u2) -20 0;" + fillAndWalkOver);
         Assert.Contains("[rpc to others] Drop_Wood(Clone).RpcEnableCollider()", game.Output);
     }
 
