@@ -219,10 +219,10 @@ public class InventoryManager : MonoBehaviour
 
 	private void SetupDraggingSlot()
 	{
-		GameObject dragItemPrefab = Instantiate(DraggingItemImagePrefab) as GameObject;
-		dragItemPrefab.transform.SetParent(this.transform.parent, false);
-		draggingItemImage           = dragItemPrefab.GetComponent<Image>();
-		draggingItemImageTransform  = dragItemPrefab.transform;
+		GameObject dragItemObject = Instantiate(DraggingItemImagePrefab) as GameObject;
+		dragItemObject.transform.SetParent(this.transform.parent, false);
+		draggingItemImage           = dragItemObject.GetComponent<Image>();
+		draggingItemImageTransform  = dragItemObject.transform;
 		draggingItemImage.enabled   = false;
 	}
 
@@ -459,17 +459,17 @@ public class InventoryManager : MonoBehaviour
 
 	public bool HaveItems(int id, int quantity)
 	{
-		int closeTally = 0;
+		int total = 0;
 
 		for(int i=0; i<maxSlots; i++)
 		{
 			if(inventory[i].assetId == id)
 			{
-				closeTally += inventory[i].quantity;
+				total += inventory[i].quantity;
 			}
 		}
 
-		if(closeTally >= quantity)
+		if(total >= quantity)
 		{
 			return true;
 		}
@@ -485,16 +485,16 @@ public class InventoryManager : MonoBehaviour
 	/// </summary>
 	public bool RemoveItems(int id, int quantity)
 	{
-		int closeTally = quantity;
+		int remaining = quantity;
 		bool hasItemsStill = false;
 
 		for(int i=maxSlots-1; i>=0; i--)
 		{
 			if(inventory[i].assetId == id)
 			{
-				if(inventory[i].quantity >= closeTally) // Used enough to finish
+				if(inventory[i].quantity >= remaining) // Used enough to finish
 				{
-					if(RemoveItemsFromSlot(i, closeTally))
+					if(RemoveItemsFromSlot(i, remaining))
 					{
 						hasItemsStill = true;
 					}
@@ -509,9 +509,9 @@ public class InventoryManager : MonoBehaviour
 					break;
 				}
 
-				// The tally is reduced before the slot is emptied, because the emptying resets its
+				// remaining is reduced before the slot is emptied, because the emptying resets its
 				// quantity to 0.
-				closeTally -= inventory[i].quantity;
+				remaining -= inventory[i].quantity;
 				RemoveItemsFromSlot(i, inventory[i].quantity);
 			}
 		}
@@ -520,11 +520,11 @@ public class InventoryManager : MonoBehaviour
 	}
 
 
-	public int SlotIndexWithItemQuantity(int poolId, int qty)
+	public int SlotIndexWithItemQuantity(int id, int qty)
 	{
 		for(int i=0; i<inventory.Count; i++)
 		{
-			if(inventory[i].assetId == poolId && inventory[i].quantity >= qty)
+			if(inventory[i].assetId == id && inventory[i].quantity >= qty)
 			{
 				return i;
 			}
@@ -950,17 +950,17 @@ public class InventoryManager : MonoBehaviour
 			}
 
 			
-			bool broadcast = true;
+			bool playSound = true;
 			
 			// An equipped weapon moved to a hotkey index is re-equipped there. Moved elsewhere, it
 			// is unequipped. An item dropped on the equipped slot is equipped in its place. When
-			// re-equipped, broadcast turns false so the click sound plays only once.
+			// re-equipped, playSound turns false so the click sound plays only once.
 			if(fromIndex == equippedWeaponSlot || hoveringOverSlotIndex == equippedWeaponSlot)
 			{
 				if(hoveringOverSlotIndex < hotkeySlots)
 				{
-					SelectSlot(hoveringOverSlotIndex, true, broadcast);
-					broadcast = false;
+					SelectSlot(hoveringOverSlotIndex, true, playSound);
+					playSound = false;
 				}
 				else
 				{
@@ -974,7 +974,7 @@ public class InventoryManager : MonoBehaviour
 			// open.
 			if(Opened)
 			{
-				SelectSlot(hoveringOverSlotIndex, false, broadcast);
+				SelectSlot(hoveringOverSlotIndex, false, playSound);
 			}
 			
 			return true;
@@ -1118,24 +1118,24 @@ public class InventoryManager : MonoBehaviour
 			equipmentSlot[hoveringOverEquipementSlotIndex].Equip(inventory[fromIndex].asset)
 		)
 		{
-			InventoryItem thisEquipToCheck = equipmentSlot[hoveringOverEquipementSlotIndex].InventoryItem;
+			InventoryItem equippedItem = equipmentSlot[hoveringOverEquipementSlotIndex].InventoryItem;
 			
-			int          thisAssetId  = thisEquipToCheck.assetId;
-			int          thisQuantity = thisEquipToCheck.quantity;
-			ItemAsset    thisAsset    = thisEquipToCheck.asset;
+			int          thisAssetId  = equippedItem.assetId;
+			int          thisQuantity = equippedItem.quantity;
+			ItemAsset    thisAsset    = equippedItem.asset;
 			
-			thisEquipToCheck.assetId  = inventory[fromIndex].assetId;
-			thisEquipToCheck.quantity = inventory[fromIndex].quantity;
-			thisEquipToCheck.asset    = inventory[fromIndex].asset;
+			equippedItem.assetId  = inventory[fromIndex].assetId;
+			equippedItem.quantity = inventory[fromIndex].quantity;
+			equippedItem.asset    = inventory[fromIndex].asset;
 			
 			inventory[fromIndex].assetId   = thisAssetId;
 			inventory[fromIndex].quantity  = thisQuantity;
 			inventory[fromIndex].asset     = thisAsset;
 			
-			equipmentSlot[hoveringOverEquipementSlotIndex].UpdateSlot(thisEquipToCheck.Sprite);
+			equipmentSlot[hoveringOverEquipementSlotIndex].UpdateSlot(equippedItem.Sprite);
 			inventorySlot[fromIndex].UpdateSlot(inventory[fromIndex].Sprite, inventory[fromIndex].quantity);
 			
-			GameController.instance.player.EquipItem(equipmentSlot[hoveringOverEquipementSlotIndex].slotType, thisEquipToCheck.asset, hoveringOverEquipementSlotIndex);
+			GameController.instance.player.EquipItem(equipmentSlot[hoveringOverEquipementSlotIndex].slotType, equippedItem.asset, hoveringOverEquipementSlotIndex);
 			
 			DeselectSlot(fromIndex);
 			
@@ -1153,28 +1153,28 @@ public class InventoryManager : MonoBehaviour
 		if(hoveringOverSlotIndex != -1 && equipmentSlot[fromIndex].ItemAsset != null)
 		{
 			ItemAsset hoverSlotAsset = GetItemAtSlot(hoveringOverSlotIndex);
-			InventoryItem dragSlotAsset = equipmentSlot[fromIndex].InventoryItem;
+			InventoryItem dragSlotItem = equipmentSlot[fromIndex].InventoryItem;
 
 			// Goes ahead only if the target inventory slot is empty or holds an item of the same
 			// type. This way the item swapped back can be re-equipped in that slot.
-			if(hoverSlotAsset == null || hoverSlotAsset == null || hoverSlotAsset.type == dragSlotAsset.asset.type)
+			if(hoverSlotAsset == null || hoverSlotAsset == null || hoverSlotAsset.type == dragSlotItem.asset.type)
 			{
 				int          thisAssetId  = inventory[hoveringOverSlotIndex].assetId;
 				int          thisQuantity = inventory[hoveringOverSlotIndex].quantity;
 				ItemAsset    thisAsset    = inventory[hoveringOverSlotIndex].asset;
 				
-				inventory[hoveringOverSlotIndex].assetId  = dragSlotAsset.assetId;
-				inventory[hoveringOverSlotIndex].quantity = dragSlotAsset.quantity;
-				inventory[hoveringOverSlotIndex].asset    = dragSlotAsset.asset;
+				inventory[hoveringOverSlotIndex].assetId  = dragSlotItem.assetId;
+				inventory[hoveringOverSlotIndex].quantity = dragSlotItem.quantity;
+				inventory[hoveringOverSlotIndex].asset    = dragSlotItem.asset;
 				
-				dragSlotAsset.assetId  = thisAssetId;
-				dragSlotAsset.quantity = thisQuantity;
-				dragSlotAsset.asset    = thisAsset;
+				dragSlotItem.assetId  = thisAssetId;
+				dragSlotItem.quantity = thisQuantity;
+				dragSlotItem.asset    = thisAsset;
 				
 				inventorySlot[hoveringOverSlotIndex].UpdateSlot(inventory[hoveringOverSlotIndex].Sprite, inventory[hoveringOverSlotIndex].quantity);
-				equipmentSlot[fromIndex].UpdateSlot(dragSlotAsset.Sprite);
+				equipmentSlot[fromIndex].UpdateSlot(dragSlotItem.Sprite);
 				
-				GameController.instance.player.EquipItem(equipmentSlot[fromIndex].slotType, dragSlotAsset.asset, fromIndex);
+				GameController.instance.player.EquipItem(equipmentSlot[fromIndex].slotType, dragSlotItem.asset, fromIndex);
 				
 				GameController.instance.sound.PlayClick();
 				
