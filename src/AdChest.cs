@@ -5,9 +5,9 @@ public class AdChest : LockedChest {
     }
     public void Init(UnityEngine.Vector2 position) {
         GameController.instance.map.AddSpawned(this);
-        myTransform.position = (UnityEngine.Vector3)position;
+        myTransform.position = position;
         sprite.color = UnityEngine.Color.white;
-        ((UnityEngine.Behaviour)collider).enabled = true;
+        collider.enabled = true;
         usable = false;
         text.SetActive(false);
         textMesh.text = GameController.instance.lang.Translate(Definitions.kWatchAdOpen);
@@ -30,9 +30,9 @@ public class AdChest : LockedChest {
         int zoneId = GameController.instance.map.myCurrentZone;
         itemAsset.drops.lootTable.rdsCount = loot;
         System.Collections.Generic.IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
-        while (((System.Collections.IEnumerator)enumerator).MoveNext()) {
-            RDSItem obj = (object)enumerator.Current as RDSItem;
-            if ((UnityEngine.Object)obj.ItemAssetId.prefab != (UnityEngine.Object)null) {
+        while (enumerator.MoveNext()) {
+            RDSItem obj = enumerator.Current as RDSItem;
+            if (obj.ItemAssetId.prefab != null) {
                 GameController.instance.dropManager.DropItem(myTransform.position, UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
             }
             if (!burst) {
@@ -44,17 +44,17 @@ public class AdChest : LockedChest {
     }
     private void Disable() {
         usable = false;
-        ((UnityEngine.Behaviour)collider).enabled = false;
+        collider.enabled = false;
         text.SetActive(false);
     }
     private void OnTriggerEnter2D(UnityEngine.Collider2D col) {
-        if (((UnityEngine.Component)col).gameObject.layer == Definitions.kPlayerLayer) {
+        if (col.gameObject.layer == Definitions.kPlayerLayer) {
             usable = true;
             text.SetActive(true);
         }
     }
     private void OnTriggerExit2D(UnityEngine.Collider2D col) {
-        if (((UnityEngine.Component)col).gameObject.layer == Definitions.kPlayerLayer) {
+        if (col.gameObject.layer == Definitions.kPlayerLayer) {
             usable = false;
             text.SetActive(false);
         }
