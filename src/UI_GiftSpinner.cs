@@ -36,7 +36,7 @@ public class UI_GiftSpinner : MonoBehaviour
     Vector3 rotate;
     int currentSpin;
     int spins;
-    int item;
+    int prizeSlot;
     string freeSpinSave;
     bool logged;
     int spinCount;
@@ -232,16 +232,16 @@ public class UI_GiftSpinner : MonoBehaviour
         // 100–149 steps; the prize is spins mod 12, e.g. 127 steps lands on 7, and the containers
         // turn to -210° to counter the wheel.
         spins = Random.Range(100, 150);
-        item = spins % GIFTS;
-        endZ.z = item * -degree;
+        prizeSlot = spins % GIFTS;
+        endZ.z = prizeSlot * -degree;
         // spins / 6; for 127 steps this is 21, and the delays grow at steps 52, 63, 84, 105, 115,
         // 120 and 125.
-        int fifth = spins / 6;
-        int slow1 = (int)(fifth * 2.5f);
-        int slow2 = fifth * 3;
-        int slow3 = fifth * 4;
-        int slow4 = fifth * 5;
-        int slow5 = (int)(fifth * 5.5f);
+        int sixth = spins / 6;
+        int slow1 = (int)(sixth * 2.5f);
+        int slow2 = sixth * 3;
+        int slow3 = sixth * 4;
+        int slow4 = sixth * 5;
+        int slow5 = (int)(sixth * 5.5f);
         int prelast = spins - 7;
         int last = spins - 2;
         while (currentSpin < spins)
@@ -289,18 +289,18 @@ public class UI_GiftSpinner : MonoBehaviour
             giftContainers[i].DOLocalRotate(endZ, 0.05f);
         }
         yield return fastSpin7;
-        giftContainers[item].DOShakeScale(2f, 0.5f, 10, 90, true);
+        giftContainers[prizeSlot].DOShakeScale(2f, 0.5f, 10, 90, true);
         // The prize comes from whichever set was shown last.
         if (defaultGifts)
         {
-           GameController.instance.sound.PlaySfx(gifts[item].lootSound);
+           GameController.instance.sound.PlaySfx(gifts[prizeSlot].lootSound);
 
-            GameController.instance.hud.inventory.AddToInventory(gifts[item], gifts[item].Quantity, false);
+            GameController.instance.hud.inventory.AddToInventory(gifts[prizeSlot], gifts[prizeSlot].Quantity, false);
         }
         else
         {   
-            GameController.instance.sound.PlaySfx(customGifts[item].lootSound);
-            GameController.instance.hud.inventory.AddToInventory(customGifts[item], customGifts[item].Quantity, false);
+            GameController.instance.sound.PlaySfx(customGifts[prizeSlot].lootSound);
+            GameController.instance.hud.inventory.AddToInventory(customGifts[prizeSlot], customGifts[prizeSlot].Quantity, false);
         }
         ShowWatchAdSpin();
     }
