@@ -160,10 +160,10 @@ public class MyAnalytics : MonoBehaviour {
 			});
     }
 
-    public static void LogFBPID(string other) {
+    public static void LogFBPID(string postId) {
 		if (!logging) return;
 		Analytics.CustomEvent("FBPostID", new Dictionary<string, object> {
-				{ "PostID", other }
+				{ "PostID", postId }
 			});
     }
 
