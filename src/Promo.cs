@@ -42,19 +42,19 @@ public class Promo : MonoBehaviour {
 
                 // Expects "id,storeLink,imageUrl"; fewer than three fields throws and no promo is
                 // used.
-                string[] rows = hs_get.text.Split(",".ToCharArray()); ;
+                string[] fields = hs_get.text.Split(",".ToCharArray());
 
-                promoid = rows[0];
+                promoid = fields[0];
                 // A link only replaces the default when its scheme and host match the target
                 // store.
-                if(rows[1].Contains("examplestudio") && IsLink(rows[1], "market", null)){
-                    promourl = rows[1];
+                if(fields[1].Contains("examplestudio") && IsLink(fields[1], "market", null)){
+                    promourl = fields[1];
                 }
-                if(rows[1].Contains("itunes") && IsLink(rows[1], System.Uri.UriSchemeHttps, "itunes.apple.com")){
-                    iospromourl = rows[1];
+                if(fields[1].Contains("itunes") && IsLink(fields[1], System.Uri.UriSchemeHttps, "itunes.apple.com")){
+                    iospromourl = fields[1];
                 }
-                if(IsLink(rows[2], System.Uri.UriSchemeHttps, null) || IsLink(rows[2], System.Uri.UriSchemeHttp, null)){
-                    this.promoimageurl = rows[2];
+                if(IsLink(fields[2], System.Uri.UriSchemeHttps, null) || IsLink(fields[2], System.Uri.UriSchemeHttp, null)){
+                    this.promoimageurl = fields[2];
 
                     StartCoroutine("LoadImg");
                 }
