@@ -125,7 +125,7 @@ public class TakeScreenShot : MonoBehaviour
 		for(int px = 0; px < rpixels.Length; px++) {		
 			// Row is px / targetWidth with integer division; pixels are filled row by row from the
 			// bottom.
-			rpixels[px] = source.GetPixelBilinear(incX*((float)px%(float)targetWidth),incY*((float)Mathf.Floor(px/targetWidth)));			
+			rpixels[px] = source.GetPixelBilinear(incX*((float)px%(float)targetWidth),incY*Mathf.Floor(px/targetWidth));			
 		}		
 		result.SetPixels(rpixels,0);
 		result.Apply();		
