@@ -8,22 +8,22 @@ public class ItemDrop : Objects {
     }
     protected override void Setup() {
         rigid = base.GetComponent<UnityEngine.Rigidbody2D>();
-        ((UnityEngine.Behaviour)collider).enabled = false;
+        collider.enabled = false;
         sprite.sprite = itemAsset.sprite;
     }
     private void OnTriggerEnter2D(UnityEngine.Collider2D other) {
-        if (lootable && ((UnityEngine.Component)other).gameObject.layer == Definitions.kPlayerLayer) {
+        if (lootable && other.gameObject.layer == Definitions.kPlayerLayer) {
             if (localDrop || PhotonNetwork.offlineMode) {
                 if (localDrop) {
-                    if ((UnityEngine.Object)((UnityEngine.Component)other).gameObject == (UnityEngine.Object)((UnityEngine.Component)GameController.instance.player).gameObject) {
-                        RpcLoot(((UnityEngine.Component)other).transform.position, -1);
+                    if (other.gameObject == GameController.instance.player.gameObject) {
+                        RpcLoot(other.transform.position, -1);
                     }
                 } else {
-                    RpcLoot(((UnityEngine.Component)other).transform.position, -1);
+                    RpcLoot(other.transform.position, -1);
                 }
             } else if (PhotonNetwork.isMasterClient) {
-                ((UnityEngine.Behaviour)collider).enabled = false;
-                photonView.RPC("RpcLoot", PhotonTargets.All, new object[]{((UnityEngine.Component)other).transform.position, ((UnityEngine.Component)other).GetComponent<PlayerController>().NetID});
+                collider.enabled = false;
+                photonView.RPC("RpcLoot", PhotonTargets.All, new object[]{other.transform.position, other.GetComponent<PlayerController>().NetID});
             }
         }
     }
@@ -34,7 +34,7 @@ public class ItemDrop : Objects {
             GameController.instance.map.Zone(zone).AddSpawned(this);
         }
         this.localDrop = localDrop;
-        ((UnityEngine.Behaviour)collider).enabled = false;
+        collider.enabled = false;
         sprite.color = UnityEngine.Color.white;
         start.z = -5f;
         this.quantity = quantity;
@@ -62,7 +62,7 @@ public class ItemDrop : Objects {
             time += UnityEngine.Time.deltaTime;
             yield return 0f;
         }
-        ((UnityEngine.Behaviour)collider).enabled = true;
+        collider.enabled = true;
     }
     [PunRPC]
     protected virtual void RpcLoot(UnityEngine.Vector3 pos, int playerId) {
@@ -76,7 +76,7 @@ public class ItemDrop : Objects {
                     } else {
                         DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), new DG.Tweening.TweenCallback(DoNetworkRemove));
                     }
-                    ((UnityEngine.Behaviour)collider).enabled = false;
+                    collider.enabled = false;
                 } else {
                     GameController.instance.hud.message.Show(Definitions.kInventoryFullText, true);
                     if (!localDrop) {
@@ -98,8 +98,8 @@ public class ItemDrop : Objects {
     }
     [PunRPC]
     private void RpcEnableCollider() {
-        DG.Tweening.ShortcutExtensions.DOComplete((UnityEngine.Component)sprite, false);
-        DG.Tweening.ShortcutExtensions.DOComplete((UnityEngine.Component)myTransform, false);
+        DG.Tweening.ShortcutExtensions.DOComplete(sprite, false);
+        DG.Tweening.ShortcutExtensions.DOComplete(myTransform, false);
         rigid.AddForce(dropForce);
         sprite.color = UnityEngine.Color.white;
         MovementEffects.Timing.RunCoroutine(_Lootable(), base.GetInstanceID().ToString());
@@ -117,7 +117,7 @@ public class ItemDrop : Objects {
     }
     private void OnDisable() {
         MovementEffects.Timing.KillCoroutines(base.GetInstanceID().ToString());
-        DG.Tweening.ShortcutExtensions.DOKill((UnityEngine.Component)sprite, false);
-        DG.Tweening.ShortcutExtensions.DOKill((UnityEngine.Component)myTransform, false);
+        DG.Tweening.ShortcutExtensions.DOKill(sprite, false);
+        DG.Tweening.ShortcutExtensions.DOKill(myTransform, false);
     }
 }
