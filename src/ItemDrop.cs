@@ -72,9 +72,9 @@ public class ItemDrop : Objects {
                     GameController.instance.sound.PlaySfx(itemAsset.lootSound);
                     DG.Tweening.ShortcutExtensions43.DOFade(sprite, 0.5f, 0.5f);
                     if (playerId == -1) {
-                        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), new DG.Tweening.TweenCallback(Remove));
+                        DG.Tweening.TweenSettingsExtensions.OnComplete(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), Remove);
                     } else {
-                        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), new DG.Tweening.TweenCallback(DoNetworkRemove));
+                        DG.Tweening.TweenSettingsExtensions.OnComplete(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), DoNetworkRemove);
                     }
                     collider.enabled = false;
                 } else {
