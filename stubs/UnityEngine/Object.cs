@@ -40,8 +40,7 @@ namespace UnityEngine
                 Clone(c.gameObject, map);
                 return (T)map[c];
             }
-            var copy = (T)original.MemberwiseCloneObject();
-            return copy;
+            return (T)original.MemberwiseCloneObject();
         }
 
         Object MemberwiseCloneObject()
@@ -68,8 +67,7 @@ namespace UnityEngine
 
         static GameObject Clone(GameObject original)
         {
-            var map = new Dictionary<object, object>();
-            return Clone(original, map);
+            return Clone(original, new Dictionary<object, object>());
         }
 
         static GameObject Clone(GameObject original, Dictionary<object, object> map)
