@@ -229,7 +229,7 @@ namespace DG.Tweening
             };
         }
 
-        static float Wrap(float angle, float min) { return (float)(((angle - min) % 360 + 360) % 360 + min); }
+        static float Wrap(float angle, float min) { return ((angle - min) % 360 + 360) % 360 + min; }
 
         internal static float Lerp(float a, float b, float p) { return p >= 1 ? b : a + (b - a) * p; }
 
