@@ -16,7 +16,7 @@ public static partial class Scene
         game.hud = hud;
         canvas.AddComponent<CanvasScaler>();
         hud.canvasRect = (RectTransform)canvas.transform;
-        hud.canvasRect.sizeDelta = new Vector2(1280, 720);
+        hud.canvasRect.sizeDelta = new Vector2(Screen.width, Screen.height);
         var lang = Node("Language", root, false);
         game.lang = lang.AddComponent<LanguageController>();
         var shot = Node("ScreenShot", root, false).AddComponent<TakeScreenShot>();

@@ -165,7 +165,7 @@ public static partial class Scene
         var go = WorldPrefab("Drop_" + item.title, 0.8f, true);
         go.GetComponent<Rigidbody2D>().drag = 6;
         go.AddComponent<PhotonView>();
-        var drop = item.id == 2 ? go.AddComponent<GemItemDrop>() : go.AddComponent<ItemDrop>();
+        var drop = item.id == gem.id ? go.AddComponent<GemItemDrop>() : go.AddComponent<ItemDrop>();
         drop.itemAsset = item;
         return go;
     }
