@@ -1,12 +1,15 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
+
 public class AdChest : LockedChest {
-    public UnityEngine.GameObject text;
-    public TMPro.TextMeshPro textMesh;
-    public AdChest() {
-    }
-    public void Init(UnityEngine.Vector2 position) {
+    public GameObject text;
+    public TextMeshPro textMesh;
+    public void Init(Vector2 position) {
         GameController.instance.map.AddSpawned(this);
         myTransform.position = position;
-        sprite.color = UnityEngine.Color.white;
+        sprite.color = Color.white;
         collider.enabled = true;
         usable = false;
         text.SetActive(false);
@@ -16,24 +19,24 @@ public class AdChest : LockedChest {
         if (usable) {
             MyAnalytics.LogClick("AdChestOpen", "Ad");
             Disable();
-            AdManager.instance.ShowAdWithCallback(new System.Action(Open));
+            AdManager.instance.ShowAdWithCallback(Open);
         }
     }
     private void Open() {
         GameController.instance.adPromo.AdChestOpened();
         text.SetActive(false);
         anim.SetTrigger(Definitions.anim_Open);
-        base.Invoke("Reward", 0.5f);
+        Invoke("Reward", 0.5f);
     }
-    protected override System.Collections.IEnumerator GenerateLoot() {
+    protected override IEnumerator GenerateLoot() {
         int loot = itemAsset.minDrop;
         int zoneId = GameController.instance.map.myCurrentZone;
         itemAsset.drops.lootTable.rdsCount = loot;
-        System.Collections.Generic.IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
+        IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
         while (enumerator.MoveNext()) {
             RDSItem obj = enumerator.Current as RDSItem;
             if (obj.ItemAssetId.prefab != null) {
-                GameController.instance.dropManager.DropItem(myTransform.position, UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
+                GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
             }
             if (!burst) {
                 yield return delay;
@@ -47,13 +50,13 @@ public class AdChest : LockedChest {
         collider.enabled = false;
         text.SetActive(false);
     }
-    private void OnTriggerEnter2D(UnityEngine.Collider2D col) {
+    private void OnTriggerEnter2D(Collider2D col) {
         if (col.gameObject.layer == Definitions.kPlayerLayer) {
             usable = true;
             text.SetActive(true);
         }
     }
-    private void OnTriggerExit2D(UnityEngine.Collider2D col) {
+    private void OnTriggerExit2D(Collider2D col) {
         if (col.gameObject.layer == Definitions.kPlayerLayer) {
             usable = false;
             text.SetActive(false);

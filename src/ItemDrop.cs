@@ -1,17 +1,20 @@
+using UnityEngine;
+using System.Collections.Generic;
+using MovementEffects;
+using DG.Tweening;
+
 public class ItemDrop : Objects {
-    private UnityEngine.Rigidbody2D rigid;
+    private Rigidbody2D rigid;
     private bool localDrop;
-    private UnityEngine.Vector2 dropForce;
+    private Vector2 dropForce;
     public bool lootable = true;
     protected int quantity = 1;
-    public ItemDrop() {
-    }
     protected override void Setup() {
-        rigid = base.GetComponent<UnityEngine.Rigidbody2D>();
+        rigid = GetComponent<Rigidbody2D>();
         collider.enabled = false;
         sprite.sprite = itemAsset.sprite;
     }
-    private void OnTriggerEnter2D(UnityEngine.Collider2D other) {
+    private void OnTriggerEnter2D(Collider2D other) {
         if (lootable && other.gameObject.layer == Definitions.kPlayerLayer) {
             if (localDrop || PhotonNetwork.offlineMode) {
                 if (localDrop) {
@@ -27,7 +30,7 @@ public class ItemDrop : Objects {
             }
         }
     }
-    public void Init(UnityEngine.Vector3 start, int xForce, int yForce, int quantity = 1, int zone = 0, bool localDrop = false) {
+    public void Init(Vector3 start, int xForce, int yForce, int quantity = 1, int zone = 0, bool localDrop = false) {
         if (zone == -1) {
             GameController.instance.map.AddSpawned(this);
         } else {
@@ -35,20 +38,20 @@ public class ItemDrop : Objects {
         }
         this.localDrop = localDrop;
         collider.enabled = false;
-        sprite.color = UnityEngine.Color.white;
+        sprite.color = Color.white;
         start.z = -5f;
         this.quantity = quantity;
         myTransform.position = start;
         dropForce.x = xForce;
         dropForce.y = yForce;
         rigid.AddForce(dropForce);
-        MovementEffects.Timing.RunCoroutine(_Lootable(), base.GetInstanceID().ToString());
+        Timing.RunCoroutine(_Lootable(), GetInstanceID().ToString());
         if (!localDrop && !PhotonNetwork.offlineMode) {
             photonView.RPC("RpcInit", PhotonTargets.Others, new object[]{start, xForce, yForce, quantity});
         }
     }
     [PunRPC]
-    private void RpcInit(UnityEngine.Vector3 start, int xForce, int yForce, int quantity) {
+    private void RpcInit(Vector3 start, int xForce, int yForce, int quantity) {
         start.z = -5f;
         myTransform.position = start;
         this.quantity = quantity;
@@ -56,25 +59,25 @@ public class ItemDrop : Objects {
         dropForce.y = yForce;
         rigid.AddForce(dropForce);
     }
-    private System.Collections.Generic.IEnumerator<float> _Lootable() {
+    private IEnumerator<float> _Lootable() {
         float time = 0f;
         while (time < 1f) {
-            time += UnityEngine.Time.deltaTime;
+            time += Time.deltaTime;
             yield return 0f;
         }
         collider.enabled = true;
     }
     [PunRPC]
-    protected virtual void RpcLoot(UnityEngine.Vector3 pos, int playerId) {
+    protected virtual void RpcLoot(Vector3 pos, int playerId) {
         try {
             if (playerId == -1 || GameController.instance.player.NetID == playerId) {
                 if (GameController.instance.hud.inventory.AddToInventory(itemAsset, quantity, false)) {
                     GameController.instance.sound.PlaySfx(itemAsset.lootSound);
-                    DG.Tweening.ShortcutExtensions43.DOFade(sprite, 0.5f, 0.5f);
+                    sprite.DOFade(0.5f, 0.5f);
                     if (playerId == -1) {
-                        DG.Tweening.TweenSettingsExtensions.OnComplete(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), Remove);
+                        myTransform.DOMove(pos, 0.25f, false).OnComplete(Remove);
                     } else {
-                        DG.Tweening.TweenSettingsExtensions.OnComplete(DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false), DoNetworkRemove);
+                        myTransform.DOMove(pos, 0.25f, false).OnComplete(DoNetworkRemove);
                     }
                     collider.enabled = false;
                 } else {
@@ -89,8 +92,8 @@ public class ItemDrop : Objects {
                     }
                 }
             } else {
-                DG.Tweening.ShortcutExtensions43.DOFade(sprite, 0f, 0.5f);
-                DG.Tweening.ShortcutExtensions.DOMove(myTransform, pos, 0.25f, false);
+                sprite.DOFade(0f, 0.5f);
+                myTransform.DOMove(pos, 0.25f, false);
             }
         } catch (System.Exception) {
             throw new System.NullReferenceException("item drop fail?");
@@ -98,11 +101,11 @@ public class ItemDrop : Objects {
     }
     [PunRPC]
     private void RpcEnableCollider() {
-        DG.Tweening.ShortcutExtensions.DOComplete(sprite, false);
-        DG.Tweening.ShortcutExtensions.DOComplete(myTransform, false);
+        sprite.DOComplete(false);
+        myTransform.DOComplete(false);
         rigid.AddForce(dropForce);
-        sprite.color = UnityEngine.Color.white;
-        MovementEffects.Timing.RunCoroutine(_Lootable(), base.GetInstanceID().ToString());
+        sprite.color = Color.white;
+        Timing.RunCoroutine(_Lootable(), GetInstanceID().ToString());
     }
     protected void DoNetworkRemove() {
         if (PhotonNetwork.isMasterClient) {
@@ -113,11 +116,11 @@ public class ItemDrop : Objects {
     }
     [PunRPC]
     private void NetworkRemove() {
-        PhotonNetwork.Destroy(base.gameObject);
+        PhotonNetwork.Destroy(gameObject);
     }
     private void OnDisable() {
-        MovementEffects.Timing.KillCoroutines(base.GetInstanceID().ToString());
-        DG.Tweening.ShortcutExtensions.DOKill(sprite, false);
-        DG.Tweening.ShortcutExtensions.DOKill(myTransform, false);
+        Timing.KillCoroutines(GetInstanceID().ToString());
+        sprite.DOKill(false);
+        myTransform.DOKill(false);
     }
 }
