@@ -93,12 +93,12 @@ public class LanguageController : MonoBehaviour {
 			// Labels that started empty have no key and are left as they are.
 			if (keyArray[i] == string.Empty)
 				continue;
-			var l = lang.GetTextValue(keyArray[i]);
-			if (l == null) {
+			var translated = lang.GetTextValue(keyArray[i]);
+			if (translated == null) {
 				textElements[i].text = keyArray[i];
 				continue;
 			}
-			textElements[i].text = l;
+			textElements[i].text = translated;
 		}
 	}
 }
