@@ -10,11 +10,11 @@ public class LockedChest : Objects {
     protected override void Setup() {
         anim = base.GetComponentInChildren<UnityEngine.Animator>();
         sprite.color = UnityEngine.Color.white;
-        ((UnityEngine.Behaviour)collider).enabled = true;
+        collider.enabled = true;
         usable = true;
     }
     public override bool TakeHit(int dmg) {
-        if (usable && (UnityEngine.Object)requiredKey == (UnityEngine.Object)null) {
+        if (usable && requiredKey == null) {
             Open();
             return true;
         }
@@ -22,8 +22,8 @@ public class LockedChest : Objects {
     }
     public override void Interact(ItemAsset item) {
         if (usable) {
-            if ((UnityEngine.Object)requiredKey == (UnityEngine.Object)null || (UnityEngine.Object)item == (UnityEngine.Object)requiredKey) {
-                if ((UnityEngine.Object)requiredKey != (UnityEngine.Object)null) {
+            if (requiredKey == null || item == requiredKey) {
+                if (requiredKey != null) {
                     GameController.instance.hud.inventory.RemoveItems(item.id, 1);
                 }
                 Open();
@@ -44,17 +44,16 @@ public class LockedChest : Objects {
     }
     protected virtual System.Collections.IEnumerator GenerateLoot() {
         bool hacker = GameController.fingHacker;
-        int loot = itemAsset.minDrop;
         int zoneId = GameController.instance.map.myCurrentZone;
-        itemAsset.drops.lootTable.rdsCount = (UnityEngine.Object)requiredKey == (UnityEngine.Object)null ? UnityEngine.Random.Range(1, 6) : loot;
+        itemAsset.drops.lootTable.rdsCount = requiredKey == null ? UnityEngine.Random.Range(1, 6) : itemAsset.minDrop;
         if (hacker) {
             MyAnalytics.LogSuccess("hacker locked chest override");
             itemAsset.drops.lootTable.rdsCount = 1;
         }
         System.Collections.Generic.IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
-        while (((System.Collections.IEnumerator)enumerator).MoveNext()) {
-            RDSItem obj = (object)enumerator.Current as RDSItem;
-            if ((UnityEngine.Object)obj.ItemAssetId.prefab != (UnityEngine.Object)null) {
+        while (enumerator.MoveNext()) {
+            RDSItem obj = enumerator.Current as RDSItem;
+            if (obj.ItemAssetId.prefab != null) {
                 if (!hacker || (int)obj.ItemAssetId.rarity > 500) {
                     GameController.instance.dropManager.DropItem(myTransform.position, UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
                 }
@@ -64,19 +63,19 @@ public class LockedChest : Objects {
             }
         }
         yield return saveWait;
-        if ((UnityEngine.Object)requiredKey != (UnityEngine.Object)null) {
+        if (requiredKey != null) {
             Reset();
         }
         GameController.instance.Save();
     }
     protected void Reset() {
         anim.SetTrigger(Definitions.anim_Idle);
-        if ((UnityEngine.Object)requiredKey != (UnityEngine.Object)null) {
+        if (requiredKey != null) {
             usable = true;
         }
     }
     private void Disable() {
         usable = false;
-        ((UnityEngine.Behaviour)collider).enabled = false;
+        collider.enabled = false;
     }
 }
