@@ -6,7 +6,7 @@ public class InventoryItem {
     }
     public UnityEngine.Sprite Sprite {
         get {
-            return (UnityEngine.Object)asset == (UnityEngine.Object)null ? null : asset.sprite;
+            return asset == null ? null : asset.sprite;
         }
     }
 }

@@ -13,8 +13,8 @@ public class Objects : Photon.MonoBehaviour {
     private void Awake() {
         myTransform = base.transform;
         spriteTransform = myTransform.GetChild(0);
-        sprite = ((UnityEngine.Component)spriteTransform).GetComponent<UnityEngine.SpriteRenderer>();
-        if ((UnityEngine.Object)base.GetComponent<UnityEngine.CircleCollider2D>() != (UnityEngine.Object)null) {
+        sprite = spriteTransform.GetComponent<UnityEngine.SpriteRenderer>();
+        if (base.GetComponent<UnityEngine.CircleCollider2D>() != null) {
             collider = base.GetComponent<UnityEngine.CircleCollider2D>();
         } else {
             collider = base.GetComponent<UnityEngine.BoxCollider2D>();
