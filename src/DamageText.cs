@@ -12,7 +12,7 @@ public class DamageText : UnityEngine.MonoBehaviour {
     private void Show(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos, UnityEngine.Color color) {
         text.text = dmg.ToString();
         text.color = crit ? critColor : color;
-        if ((UnityEngine.Object)parent != (UnityEngine.Object)null) {
+        if (parent != null) {
             myTransform.SetParent(parent, false);
         }
         pos.z = -20f;
@@ -21,8 +21,8 @@ public class DamageText : UnityEngine.MonoBehaviour {
         DG.Tweening.ShortcutExtensionsTextMeshPro.DOFade(text, 0.5f, 2f);
     }
     private void KillText() {
-        DG.Tweening.ShortcutExtensions.DOComplete((UnityEngine.Component)text, false);
-        FastPoolManager.GetPool(Definitions.kDmgTextPoolId, (UnityEngine.GameObject)null, false).FastDestroy(base.gameObject);
+        DG.Tweening.ShortcutExtensions.DOComplete(text, false);
+        FastPoolManager.GetPool(Definitions.kDmgTextPoolId, null, false).FastDestroy(base.gameObject);
     }
     public void SetDamage(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos) {
         Show(dmg, parent, crit, pos, UnityEngine.Color.white);

@@ -16,7 +16,6 @@ public class Helpers : UnityEngine.MonoBehaviour {
     public static UnityEngine.Bounds OrthographicBounds() {
         float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
         float height = UnityEngine.Camera.main.orthographicSize * 2f;
-        UnityEngine.Bounds bounds = new UnityEngine.Bounds(((UnityEngine.Component)UnityEngine.Camera.main).transform.position, new UnityEngine.Vector3(height * aspect, height, 0f));
-        return bounds;
+        return new UnityEngine.Bounds(UnityEngine.Camera.main.transform.position, new UnityEngine.Vector3(height * aspect, height, 0f));
     }
 }
