@@ -3,6 +3,4 @@ public class Character {
     public string nickname;
     public int race;
     public int pet;
-    public Character() {
-    }
 }

@@ -1,15 +1,17 @@
-public class DamageText : UnityEngine.MonoBehaviour {
+using UnityEngine;
+using DG.Tweening;
+using TMPro;
+
+public class DamageText : MonoBehaviour {
     private const float duration = 2f;
-    private TMPro.TextMeshPro text;
-    private UnityEngine.Transform myTransform;
-    private UnityEngine.Color critColor = new UnityEngine.Color(1f, 0.3529412f, 0f, 1f);
-    public DamageText() {
-    }
+    private TextMeshPro text;
+    private Transform myTransform;
+    private Color critColor = new Color(1f, 0.3529412f, 0f, 1f);
     private void Awake() {
-        text = base.GetComponent<TMPro.TextMeshPro>();
-        myTransform = base.transform;
+        text = GetComponent<TextMeshPro>();
+        myTransform = transform;
     }
-    private void Show(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos, UnityEngine.Color color) {
+    private void Show(int dmg, Transform parent, bool crit, Vector3 pos, Color color) {
         text.text = dmg.ToString();
         text.color = crit ? critColor : color;
         if (parent != null) {
@@ -17,23 +19,23 @@ public class DamageText : UnityEngine.MonoBehaviour {
         }
         pos.z = -20f;
         myTransform.position = pos;
-        DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions.DOLocalMoveY(myTransform, myTransform.localPosition.y + UnityEngine.Random.Range(1f, 1.5f), UnityEngine.Random.Range(0.5f, 1f), false), new DG.Tweening.TweenCallback(KillText));
-        DG.Tweening.ShortcutExtensionsTextMeshPro.DOFade(text, 0.5f, 2f);
+        myTransform.DOLocalMoveY(myTransform.localPosition.y + Random.Range(1f, 1.5f), Random.Range(0.5f, 1f), false).OnComplete(KillText);
+        text.DOFade(0.5f, 2f);
     }
     private void KillText() {
-        DG.Tweening.ShortcutExtensions.DOComplete(text, false);
-        FastPoolManager.GetPool(Definitions.kDmgTextPoolId, null, false).FastDestroy(base.gameObject);
+        text.DOComplete(false);
+        FastPoolManager.GetPool(Definitions.kDmgTextPoolId, null, false).FastDestroy(gameObject);
     }
-    public void SetDamage(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos) {
-        Show(dmg, parent, crit, pos, UnityEngine.Color.white);
+    public void SetDamage(int dmg, Transform parent, bool crit, Vector3 pos) {
+        Show(dmg, parent, crit, pos, Color.white);
     }
-    public void SetHeal(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos) {
-        Show(dmg, parent, crit, pos, UnityEngine.Color.red);
+    public void SetHeal(int dmg, Transform parent, bool crit, Vector3 pos) {
+        Show(dmg, parent, crit, pos, Color.red);
     }
-    public void SetMana(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos) {
-        Show(dmg, parent, crit, pos, UnityEngine.Color.blue);
+    public void SetMana(int dmg, Transform parent, bool crit, Vector3 pos) {
+        Show(dmg, parent, crit, pos, Color.blue);
     }
-    public void SetTrapDamage(int dmg, UnityEngine.Transform parent, bool crit, UnityEngine.Vector3 pos) {
-        Show(dmg, parent, crit, pos, UnityEngine.Color.cyan);
+    public void SetTrapDamage(int dmg, Transform parent, bool crit, Vector3 pos) {
+        Show(dmg, parent, crit, pos, Color.cyan);
     }
 }

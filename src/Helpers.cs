@@ -1,6 +1,6 @@
-public class Helpers : UnityEngine.MonoBehaviour {
-    public Helpers() {
-    }
+using UnityEngine;
+
+public class Helpers : MonoBehaviour {
     public static double GetTimeStamp() {
         System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
         System.TimeSpan elapsed = System.DateTime.UtcNow.ToUniversalTime() - epoch;
@@ -13,9 +13,9 @@ public class Helpers : UnityEngine.MonoBehaviour {
         System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
         return System.Math.Floor((date.ToUniversalTime() - epoch).TotalSeconds);
     }
-    public static UnityEngine.Bounds OrthographicBounds() {
-        float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
-        float height = UnityEngine.Camera.main.orthographicSize * 2f;
-        return new UnityEngine.Bounds(UnityEngine.Camera.main.transform.position, new UnityEngine.Vector3(height * aspect, height, 0f));
+    public static Bounds OrthographicBounds() {
+        float aspect = (float)Screen.width / (float)Screen.height;
+        float height = Camera.main.orthographicSize * 2f;
+        return new Bounds(Camera.main.transform.position, new Vector3(height * aspect, height, 0f));
     }
 }

@@ -1,6 +1,6 @@
-public class Interactable : UnityEngine.MonoBehaviour {
-    public Interactable() {
-    }
+using UnityEngine;
+
+public class Interactable : MonoBehaviour {
     public virtual void Interact(ItemAsset item) {
     }
 }

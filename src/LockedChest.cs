@@ -1,15 +1,18 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+
 public class LockedChest : Objects {
     public ItemAsset requiredKey;
     protected bool usable;
-    protected UnityEngine.Animator anim;
+    protected Animator anim;
     public bool burst = true;
-    protected UnityEngine.WaitForSeconds saveWait = new UnityEngine.WaitForSeconds(5f);
-    protected UnityEngine.WaitForSeconds delay = new UnityEngine.WaitForSeconds(0.05f);
-    public LockedChest() {
-    }
+    protected WaitForSeconds saveWait = new WaitForSeconds(5f);
+    protected WaitForSeconds delay = new WaitForSeconds(0.05f);
     protected override void Setup() {
-        anim = base.GetComponentInChildren<UnityEngine.Animator>();
-        sprite.color = UnityEngine.Color.white;
+        anim = GetComponentInChildren<Animator>();
+        sprite.color = Color.white;
         collider.enabled = true;
         usable = true;
     }
@@ -29,33 +32,33 @@ public class LockedChest : Objects {
                 Open();
             } else {
                 GameController.instance.hud.message.Show(GameController.instance.lang.Translate(Definitions.kNeedText).Replace("%s", requiredKey.Title), true);
-                DG.Tweening.ShortcutExtensions.DOShakePosition(spriteTransform, 0.25f, 0.25f, 10, 90f, false, true);
+                spriteTransform.DOShakePosition(0.25f, 0.25f, 10, 90f, false, true);
             }
         }
     }
     private void Open() {
         usable = false;
-        MyAnalytics.LogClick(base.name, "LockedChest");
+        MyAnalytics.LogClick(name, "LockedChest");
         anim.SetTrigger(Definitions.anim_Open);
-        base.Invoke("Reward", 0.5f);
+        Invoke("Reward", 0.5f);
     }
     protected void Reward() {
-        base.StartCoroutine(GenerateLoot());
+        StartCoroutine(GenerateLoot());
     }
-    protected virtual System.Collections.IEnumerator GenerateLoot() {
+    protected virtual IEnumerator GenerateLoot() {
         bool hacker = GameController.fingHacker;
         int zoneId = GameController.instance.map.myCurrentZone;
-        itemAsset.drops.lootTable.rdsCount = requiredKey == null ? UnityEngine.Random.Range(1, 6) : itemAsset.minDrop;
+        itemAsset.drops.lootTable.rdsCount = requiredKey == null ? Random.Range(1, 6) : itemAsset.minDrop;
         if (hacker) {
             MyAnalytics.LogSuccess("hacker locked chest override");
             itemAsset.drops.lootTable.rdsCount = 1;
         }
-        System.Collections.Generic.IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
+        IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
         while (enumerator.MoveNext()) {
             RDSItem obj = enumerator.Current as RDSItem;
             if (obj.ItemAssetId.prefab != null) {
                 if (!hacker || (int)obj.ItemAssetId.rarity > 500) {
-                    GameController.instance.dropManager.DropItem(myTransform.position, UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
+                    GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
                 }
             }
             if (!burst) {

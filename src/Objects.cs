@@ -1,31 +1,31 @@
+using UnityEngine;
+
 public class Objects : Photon.MonoBehaviour {
     public ItemAsset itemAsset;
     public int networkObjectId;
     public bool alive;
-    protected UnityEngine.SpriteRenderer sprite;
-    protected UnityEngine.Transform myTransform;
-    protected UnityEngine.Transform spriteTransform;
-    protected UnityEngine.Collider2D collider;
+    protected SpriteRenderer sprite;
+    protected Transform myTransform;
+    protected Transform spriteTransform;
+    protected Collider2D collider;
     protected bool inited;
     protected PhotonView photonView;
-    public Objects() {
-    }
     private void Awake() {
-        myTransform = base.transform;
+        myTransform = transform;
         spriteTransform = myTransform.GetChild(0);
-        sprite = spriteTransform.GetComponent<UnityEngine.SpriteRenderer>();
-        if (base.GetComponent<UnityEngine.CircleCollider2D>() != null) {
-            collider = base.GetComponent<UnityEngine.CircleCollider2D>();
+        sprite = spriteTransform.GetComponent<SpriteRenderer>();
+        if (GetComponent<CircleCollider2D>() != null) {
+            collider = GetComponent<CircleCollider2D>();
         } else {
-            collider = base.GetComponent<UnityEngine.BoxCollider2D>();
+            collider = GetComponent<BoxCollider2D>();
         }
-        photonView = base.GetComponent<PhotonView>();
-        networkObjectId = base.GetInstanceID();
+        photonView = GetComponent<PhotonView>();
+        networkObjectId = GetInstanceID();
         Setup();
     }
     protected virtual void Setup() {
     }
-    public UnityEngine.Vector3 Position {
+    public Vector3 Position {
         get {
             return myTransform.position;
         }
@@ -46,14 +46,14 @@ public class Objects : Photon.MonoBehaviour {
     public virtual void RPCTakeDamage(int dmg) {
     }
     public virtual void Remove() {
-        FastPoolManager.GetPool(itemAsset.id, itemAsset.prefab, true).FastDestroy(base.gameObject);
+        FastPoolManager.GetPool(itemAsset.id, itemAsset.prefab, true).FastDestroy(gameObject);
     }
     public virtual void Interact(ItemAsset item) {
     }
     public virtual bool ShowDialog() {
         return true;
     }
-    public UnityEngine.Collider2D Collider {
+    public Collider2D Collider {
         get {
             return collider;
         }
