@@ -343,8 +343,8 @@ public class UI_Menu : MonoBehaviour
         // listed.
         if (multiplayerRoomList.gameObject.activeInHierarchy)
         {
-            GameObject newPlayerdEntry = FastPoolManager.GetPool(playerListPrefab).FastInstantiate();
-            newPlayerdEntry.transform.SetParent(multiplayerRoomList, false);
+            GameObject newPlayerEntry = FastPoolManager.GetPool(playerListPrefab).FastInstantiate();
+            newPlayerEntry.transform.SetParent(multiplayerRoomList, false);
             // Falls back to "player" when no nickname property is set.
             string nickname = "player";
             if (player != null && player.customProperties["nickname"] != null)
@@ -354,7 +354,7 @@ public class UI_Menu : MonoBehaviour
 
             // Reading this row marks the menu as connected, which refreshes the master-only
             // controls.
-            newPlayerdEntry.GetComponent<UI_RoomListItem>().Init(nickname, player.name, (int)player.customProperties["race"], player.isLocal);
+            newPlayerEntry.GetComponent<UI_RoomListItem>().Init(nickname, player.name, (int)player.customProperties["race"], player.isLocal);
             Connected(true);
         }
     }
