@@ -14,10 +14,10 @@ public class HostPortal : Objects {
         for (int i = 0; i < PhotonNetwork.otherPlayers.Length; i++) {
             PhotonPlayer player = PhotonNetwork.otherPlayers[i];
             if (player.isMasterClient) {
-                if ((int)(object)player.customProperties[(object)"zone"] != -1) {
-                    zone = (int)(object)player.customProperties[(object)"zone"];
+                if ((int)player.customProperties["zone"] != -1) {
+                    zone = (int)player.customProperties["zone"];
                     base.gameObject.SetActive(true);
-                    title.text = ((object)player.customProperties[(object)"nickname"]).ToString();
+                    title.text = player.customProperties["nickname"].ToString();
                 } else {
                     zone = -1;
                     Disable();

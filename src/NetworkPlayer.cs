@@ -5,6 +5,6 @@ public class NetworkPlayer : Photon.MonoBehaviour {
     }
     [PunRPC]
     public void Attack() {
-        UnityEngine.Debug.Log((object)"ATTACK");
+        UnityEngine.Debug.Log("ATTACK");
     }
 }

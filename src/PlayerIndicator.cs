@@ -19,11 +19,11 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
         myTransform = base.GetComponent<UnityEngine.RectTransform>();
         x = GameController.instance.hud.canvasRect.sizeDelta.x / 2f - 17f;
         y = GameController.instance.hud.canvasRect.sizeDelta.y / 2f - 17f;
-        ((UnityEngine.Behaviour)frame).enabled = true;
-        ((UnityEngine.Behaviour)image).enabled = true;
+        frame.enabled = true;
+        image.enabled = true;
     }
     private void Update() {
-        if ((UnityEngine.Object)target == (UnityEngine.Object)null || (UnityEngine.Object)player == (UnityEngine.Object)null) {
+        if (target == null || player == null) {
             MakeActive(false);
             return;
         }
@@ -32,7 +32,7 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
             return;
         }
         interval = 0f;
-        UnityEngine.Vector2 offset = (UnityEngine.Vector2)(target.position - player.Position);
+        UnityEngine.Vector2 offset = target.position - player.Position;
         bool centeredX = false;
         bool centeredY = false;
         if (offset.x < -xM) {
@@ -82,8 +82,8 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
         pos.x *= x;
         pos.y *= y;
         DG.Tweening.ShortcutExtensions46.DOAnchorPos(myTransform, pos, 0.25f, false);
-        if ((int)(object)photonPlayer.customProperties[(object)"dead"] == 1) {
-            DG.Tweening.ShortcutExtensions.DOShakeScale((UnityEngine.Transform)myTransform, 0.35f, 1f, 10, 90f, true);
+        if ((int)photonPlayer.customProperties["dead"] == 1) {
+            DG.Tweening.ShortcutExtensions.DOShakeScale(myTransform, 0.35f, 1f, 10, 90f, true);
         }
     }
     public void MakeActive(bool active) {
