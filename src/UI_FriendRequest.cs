@@ -35,7 +35,7 @@ public class UI_FriendRequest : MonoBehaviour {
 		if (flag) {
 			// Instantiated without a parent, then attached with worldPositionStays false so it
 			// takes the list's layout.
-			GameObject item = FastPoolManager.GetPool (m_PrefabID).FastInstantiate ((Transform)null);
+			GameObject item = FastPoolManager.GetPool (m_PrefabID).FastInstantiate (null);
 			item.transform.SetParent (this.list, false);
 			item.GetComponent<UI_FriendRequestAction> ().Init (uid, nickname);
 		}

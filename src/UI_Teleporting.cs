@@ -33,7 +33,7 @@ public class UI_Teleporting : MonoBehaviour {
 	}
 
 	public void AddZone(int i, ZoneAsset zoneAsset){
-		GameObject button = Instantiate (zonePrefab) as GameObject;
+		GameObject button = Instantiate (zonePrefab);
 		// Passing false keeps the prefab's local layout instead of its world position.
 		button.transform.SetParent (list, false);		
 		button.GetComponent<UI_TeleportButton>().Init(i, zoneAsset);
