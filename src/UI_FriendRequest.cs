@@ -25,14 +25,14 @@ public class UI_FriendRequest : MonoBehaviour {
 	/// Ignores a uid that already has an entry, so a repeated request shows once.
 	/// </summary>
 	public void AddRequest(string uid, string nickname) {
-		bool flag = true;
+		bool isNew = true;
 		for (int i = 0; i < this.list.childCount; i++) {
 			if (this.list.GetChild (i).GetComponent<UI_FriendRequestAction> ().requester == uid) {
-				flag = false;
+				isNew = false;
 				break;
 			}
 		}
-		if (flag) {
+		if (isNew) {
 			// Instantiated without a parent, then attached with worldPositionStays false so it
 			// takes the list's layout.
 			GameObject item = FastPoolManager.GetPool (m_PrefabID).FastInstantiate (null);
