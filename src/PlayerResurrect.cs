@@ -47,11 +47,11 @@ public class PlayerResurrect : MonoBehaviour
 			ressing = true;
 			counter.gameObject.SetActive(true);
 			counter.text = "3";
-			resRoutine = Timing.RunCoroutine(_Ressurrect(col.GetComponent<PlayerController>()));
+			resRoutine = Timing.RunCoroutine(_Resurrect(col.GetComponent<PlayerController>()));
 		}
 	}
 
-	void StopRessurect(){
+	void StopResurrect(){
 		ressing = false;
 		counter.gameObject.SetActive(false);
 		if(resRoutine != null) Timing.KillCoroutines(resRoutine);
@@ -61,29 +61,29 @@ public class PlayerResurrect : MonoBehaviour
 	/// The "dead" property is checked before each one-second wait and once at the end, so a helper
 	/// who dies mid-count stops it at the next check.
 	/// </summary>
-	IEnumerator<float> _Ressurrect(PlayerController otherPlayer){
+	IEnumerator<float> _Resurrect(PlayerController otherPlayer){
 		if(otherPlayer != null && (int)otherPlayer.PhotonView.owner.customProperties["dead"] == 1){
-			StopRessurect();
+			StopResurrect();
 			yield break;
 		}
 		yield return Timing.WaitForSeconds(1f);
 		counter.text = "2";
 
 		if(otherPlayer != null && (int)otherPlayer.PhotonView.owner.customProperties["dead"] == 1){
-			StopRessurect();
+			StopResurrect();
 			yield break;
 		}
 		yield return Timing.WaitForSeconds(1f);
 		counter.text = "1";
 
 		if(otherPlayer != null && (int)otherPlayer.PhotonView.owner.customProperties["dead"] == 1){
-			StopRessurect();
+			StopResurrect();
 			yield break;
 		}
 		yield return Timing.WaitForSeconds(1f);
 
 		if(otherPlayer != null && (int)otherPlayer.PhotonView.owner.customProperties["dead"] == 1){
-			StopRessurect();
+			StopResurrect();
 			yield break;
 		}
 
@@ -98,7 +98,7 @@ public class PlayerResurrect : MonoBehaviour
 		this.col.Remove(col);
 
 		if(this.col.Count <= 0){
-			StopRessurect();
+			StopResurrect();
 		}
 	}
 }
