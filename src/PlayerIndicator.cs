@@ -5,8 +5,8 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
     public UnityEngine.UI.Image image;
     public PhotonPlayer photonPlayer;
     private UnityEngine.RectTransform myTransform;
-    private float x;
-    private float y;
+    private float maxX;
+    private float maxY;
     public float xM;
     public float yM;
     private UnityEngine.Vector2 pos;
@@ -17,8 +17,8 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
     }
     private void Start() {
         myTransform = base.GetComponent<UnityEngine.RectTransform>();
-        x = GameController.instance.hud.canvasRect.sizeDelta.x / 2f - 17f;
-        y = GameController.instance.hud.canvasRect.sizeDelta.y / 2f - 17f;
+        maxX = GameController.instance.hud.canvasRect.sizeDelta.x / 2f - 17f;
+        maxY = GameController.instance.hud.canvasRect.sizeDelta.y / 2f - 17f;
         frame.enabled = true;
         image.enabled = true;
     }
@@ -79,8 +79,8 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
             DG.Tweening.ShortcutExtensions46.DOFade(frame, 1f, 0.15f);
             DG.Tweening.ShortcutExtensions46.DOFade(image, 1f, 0.15f);
         }
-        pos.x *= x;
-        pos.y *= y;
+        pos.x *= maxX;
+        pos.y *= maxY;
         DG.Tweening.ShortcutExtensions46.DOAnchorPos(myTransform, pos, 0.25f, false);
         if ((int)photonPlayer.customProperties["dead"] == 1) {
             DG.Tweening.ShortcutExtensions.DOShakeScale(myTransform, 0.35f, 1f, 10, 90f, true);
