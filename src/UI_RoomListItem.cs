@@ -14,10 +14,10 @@ public class UI_RoomListItem : MonoBehaviour {
 	/// When self is true the add-friend button is always hidden; otherwise it shows only if uid is
 	/// not already a friend.
 	/// </summary>
-	public void Init(string str, string uid, int race, bool self = true){
-		title.text = str;
+	public void Init(string nickname, string uid, int race, bool self = true){
+		title.text = nickname;
 		this.uid = uid;
-		nickname = str;
+		this.nickname = nickname;
 		characterFace.sprite = GameController.instance.hud.characterCreate.RaceAssetAtIndex (race).sprite;
 		if (self != true) {
 			addFriendButton.SetActive (!GameController.instance.friends.IsFriend (uid));		
