@@ -30,10 +30,10 @@ public class ServerCheck : MonoBehaviour {
 			if(hs_get.text.Length > 0 && hs_get.text != string.Empty){
 
                 // Expects "timestamp,version,flag"; the flag equal to 1 means an update is needed.
-                string[] rows = hs_get.text.Split(",".ToCharArray()); ;
-                TS = int.Parse(rows[0]);
-                SERVERVER = System.Version.Parse(rows[1]);
-                NEEDUPDATE = int.Parse(rows[2]) == 1;
+                string[] fields = hs_get.text.Split(",".ToCharArray());
+                TS = int.Parse(fields[0]);
+                SERVERVER = System.Version.Parse(fields[1]);
+                NEEDUPDATE = int.Parse(fields[2]) == 1;
 				UPDATED = true;
 			}else{
 				yield return retry;
