@@ -1,8 +1,8 @@
+using TMPro;
+
 public class HostPortal : Objects {
     private int zone;
-    public TMPro.TextMeshPro title;
-    public HostPortal() {
-    }
+    public TextMeshPro title;
     private void Awake() {
         Disable();
     }
@@ -16,7 +16,7 @@ public class HostPortal : Objects {
             if (player.isMasterClient) {
                 if ((int)player.customProperties["zone"] != -1) {
                     zone = (int)player.customProperties["zone"];
-                    base.gameObject.SetActive(true);
+                    gameObject.SetActive(true);
                     title.text = player.customProperties["nickname"].ToString();
                 } else {
                     zone = -1;
@@ -33,6 +33,6 @@ public class HostPortal : Objects {
         Disable();
     }
     public void Disable() {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

@@ -1,10 +1,10 @@
+using UnityEngine;
+
 public class NetworkPlayer : Photon.MonoBehaviour {
-    private UnityEngine.Vector3 correctPlayerPos;
-    private UnityEngine.Quaternion correctPlayerRot;
-    public NetworkPlayer() {
-    }
+    private Vector3 correctPlayerPos;
+    private Quaternion correctPlayerRot;
     [PunRPC]
     public void Attack() {
-        UnityEngine.Debug.Log("ATTACK");
+        Debug.Log("ATTACK");
     }
 }

@@ -1,22 +1,24 @@
-public class PlayerIndicator : UnityEngine.MonoBehaviour {
-    public UnityEngine.Transform target;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class PlayerIndicator : MonoBehaviour {
+    public Transform target;
     public PlayerController player;
-    public UnityEngine.UI.Image frame;
-    public UnityEngine.UI.Image image;
+    public Image frame;
+    public Image image;
     public PhotonPlayer photonPlayer;
-    private UnityEngine.RectTransform myTransform;
+    private RectTransform myTransform;
     private float maxX;
     private float maxY;
     public float xM;
     public float yM;
-    private UnityEngine.Vector2 pos;
-    private UnityEngine.Vector2 posNormalize;
+    private Vector2 pos;
+    private Vector2 posNormalize;
     private bool hidden;
     private float interval;
-    public PlayerIndicator() {
-    }
     private void Start() {
-        myTransform = base.GetComponent<UnityEngine.RectTransform>();
+        myTransform = GetComponent<RectTransform>();
         maxX = GameController.instance.hud.canvasRect.sizeDelta.x / 2f - 17f;
         maxY = GameController.instance.hud.canvasRect.sizeDelta.y / 2f - 17f;
         frame.enabled = true;
@@ -27,12 +29,12 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
             MakeActive(false);
             return;
         }
-        interval += UnityEngine.Time.deltaTime;
+        interval += Time.deltaTime;
         if (interval < 0.5f) {
             return;
         }
         interval = 0f;
-        UnityEngine.Vector2 offset = target.position - player.Position;
+        Vector2 offset = target.position - player.Position;
         bool centeredX = false;
         bool centeredY = false;
         if (offset.x < -xM) {
@@ -48,15 +50,15 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
             pos.y = 1f;
         } else {
             if (centeredX) {
-                DG.Tweening.ShortcutExtensions46.DOFade(frame, 0f, 0.15f);
-                DG.Tweening.ShortcutExtensions46.DOFade(image, 0f, 0.15f);
+                frame.DOFade(0f, 0.15f);
+                image.DOFade(0f, 0.15f);
                 hidden = true;
                 return;
             }
             centeredY = true;
         }
         if (centeredX || centeredY) {
-            UnityEngine.Vector2 direction = offset.normalized;
+            Vector2 direction = offset.normalized;
             if (centeredX) {
                 pos.x = direction.x * 2.5f;
                 if (pos.x < -1f) {
@@ -76,22 +78,22 @@ public class PlayerIndicator : UnityEngine.MonoBehaviour {
         }
         if (hidden) {
             hidden = false;
-            DG.Tweening.ShortcutExtensions46.DOFade(frame, 1f, 0.15f);
-            DG.Tweening.ShortcutExtensions46.DOFade(image, 1f, 0.15f);
+            frame.DOFade(1f, 0.15f);
+            image.DOFade(1f, 0.15f);
         }
         pos.x *= maxX;
         pos.y *= maxY;
-        DG.Tweening.ShortcutExtensions46.DOAnchorPos(myTransform, pos, 0.25f, false);
+        myTransform.DOAnchorPos(pos, 0.25f, false);
         if ((int)photonPlayer.customProperties["dead"] == 1) {
-            DG.Tweening.ShortcutExtensions.DOShakeScale(myTransform, 0.35f, 1f, 10, 90f, true);
+            myTransform.DOShakeScale(0.35f, 1f, 10, 90f, true);
         }
     }
     public void MakeActive(bool active) {
-        base.gameObject.SetActive(active);
+        gameObject.SetActive(active);
     }
     public bool IsActive {
         get {
-            return base.gameObject.activeInHierarchy;
+            return gameObject.activeInHierarchy;
         }
     }
 }
