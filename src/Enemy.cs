@@ -241,7 +241,7 @@ public class Enemy : Unit
 	/// </summary>
 	protected virtual GameObject FindTarget()
 	{
-		int results_length = Physics2D.OverlapCircleNonAlloc ((Vector2)myTransform.position, unit.sightRange, results, unit.seekingLayer);
+		int results_length = Physics2D.OverlapCircleNonAlloc (myTransform.position, unit.sightRange, results, unit.seekingLayer);
 			
 		if(results_length > 0)
 		{
@@ -274,13 +274,13 @@ public class Enemy : Unit
 			
 			// Results past results_length may be stale from earlier calls, so the loop stops at
 			// results_length.
-			float distance = (targetTransform != null) ? Vector2.Distance ((Vector2)myTransform.position, (Vector2)targetTransform.position) : 100;
+			float distance = (targetTransform != null) ? Vector2.Distance (myTransform.position, targetTransform.position) : 100;
 			
 			for (int i = 0; i < results_length; i++)
 			{
 				if (results [i] != null)
 				{
-					float dist = Vector2.Distance ((Vector2)myTransform.position, (Vector2)results [i].transform.position);
+					float dist = Vector2.Distance (myTransform.position, results [i].transform.position);
 					
 					if (dist < distance)
 					{
@@ -464,7 +464,7 @@ public class Enemy : Unit
 	{
 		get
 		{
-			if(unit.canJump == true && canJump == true && targetTransform != null && Vector2.Distance ((Vector2)myTransform.position, (Vector2)targetTransform.position) <= unit.jumpDistanceCheck)
+			if(unit.canJump == true && canJump == true && targetTransform != null && Vector2.Distance (myTransform.position, targetTransform.position) <= unit.jumpDistanceCheck)
 			{
 				return true;
 			}
@@ -478,7 +478,7 @@ public class Enemy : Unit
 		{
 			if(unit.canJump == true && canJump == true)
 			{
-				if(targetTransform.position.y > myTransform.position.y + 1 && Vector2.Distance ((Vector2)myTransform.position, (Vector2)targetTransform.position) <= unit.jumpDistanceCheck)
+				if(targetTransform.position.y > myTransform.position.y + 1 && Vector2.Distance (myTransform.position, targetTransform.position) <= unit.jumpDistanceCheck)
 				{
 					return true;
 				}
@@ -681,7 +681,7 @@ public class Enemy : Unit
 		alive = false;
 		DeathSound();
 		rigid.velocity = Vector3.zero;
-		GameObject deathParticle = (FastPoolManager.GetPool((int)unit.deathId, null)).FastInstantiate(null);
+		GameObject deathParticle = FastPoolManager.GetPool((int)unit.deathId, null).FastInstantiate(null);
 		deathParticle.transform.position = myTransform.position;
 		//keep unit around for a moment so the camera stays around and loop can play fully
 		sprite.DOFade (0, 0.5f).OnComplete(DoRemove);
@@ -716,16 +716,14 @@ public class Enemy : Unit
 		}
 		
 		//random loot drops for each individual instance
-		int loot_count = Random.Range(unit.minLoot, unit.maxLoot + 1);
-		unit.lootTable.rdsCount = loot_count;
-		var items = unit.lootTable.rdsResult;
-		var item = items.GetEnumerator();
+		unit.lootTable.rdsCount = Random.Range(unit.minLoot, unit.maxLoot + 1);
+		var item = unit.lootTable.rdsResult.GetEnumerator();
 	
 		while(item.MoveNext())
 		{
 			var res = item.Current as RDSItem;
 
-			if((res.ItemAssetId.prefab) != null)
+			if(res.ItemAssetId.prefab != null)
 			{
 				GameController.instance.dropManager.DropItem(myTransform.position, 
 				                                Random.Range(-150, 150), Random.Range(200, 250), 
