@@ -717,11 +717,11 @@ public class Enemy : Unit
 		
 		//random loot drops for each individual instance
 		unit.lootTable.rdsCount = Random.Range(unit.minLoot, unit.maxLoot + 1);
-		var item = unit.lootTable.rdsResult.GetEnumerator();
+		var enumerator = unit.lootTable.rdsResult.GetEnumerator();
 	
-		while(item.MoveNext())
+		while(enumerator.MoveNext())
 		{
-			var res = item.Current as RDSItem;
+			var res = enumerator.Current as RDSItem;
 
 			if(res.ItemAssetId.prefab != null)
 			{
