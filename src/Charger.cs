@@ -28,7 +28,7 @@ public class Charger : Enemy {
 			return base.FindTarget();
 		}
 		//prepare box overlap
-		Vector2 topLeft = (Vector2)myTransform.position;
+		Vector2 topLeft = myTransform.position;
 		// The box is sightRange wide and centred on x, from -2 to +2 in y.
 		topLeft.x -= unit.sightRange / 2;
 		Vector2 bottomRight = topLeft;

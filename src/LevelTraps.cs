@@ -71,7 +71,7 @@ public class LevelTraps : MonoBehaviour
 
 	public Vector2 Position
 	{
-		get {return (Vector2)myTransform.position;}
+		get {return myTransform.position;}
 	}
 
 	/// <summary>
@@ -101,6 +101,6 @@ public class LevelTraps : MonoBehaviour
 	public void Remove()
 	{
 		Timing.KillCoroutines(GetInstanceID().ToString());
-		(FastPoolManager.GetPool(asset.id, asset.prefab, true)).FastDestroy(this.gameObject);
+		FastPoolManager.GetPool(asset.id, asset.prefab, true).FastDestroy(this.gameObject);
 	}
 }

@@ -11,8 +11,8 @@ public class NetworkEnemy : Photon.MonoBehaviour {
     }
     private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info) {
         if (stream.isWriting) {
-            stream.SendNext((object)base.transform.position);
-            stream.SendNext((object)base.transform.rotation);
+            stream.SendNext(base.transform.position);
+            stream.SendNext(base.transform.rotation);
         } else {
             correctPlayerPos = (UnityEngine.Vector3)stream.ReceiveNext();
             correctPlayerRot = (UnityEngine.Quaternion)stream.ReceiveNext();
