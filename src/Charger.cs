@@ -49,14 +49,14 @@ public class Charger : Enemy {
 			if (target != null) {
 				//drop existing target if it is no longer alive
 				if (target.layer == Definitions.kPlayerLayer) {
-					PlayerController p = GetPlayerController(target);
-					if (p == null || p.dead) {
+					PlayerController pc = GetPlayerController(target);
+					if (pc == null || pc.dead) {
 						target = null;
 						targetTransform = null;
 					}	
 				} else if (target.layer == Definitions.kBlockTrap) {
-					Trap p = GetTrap(target);
-					if (p == null || !p.alive) {
+					Trap trap = GetTrap(target);
+					if (trap == null || !trap.alive) {
 						target = null;
 						targetTransform = null;
 					}	
