@@ -82,17 +82,17 @@ public class Resource : Objects
 
 	protected void Drop(){
 		// maxDrop is inclusive here: minDrop 1 and maxDrop 3 gives 1 to 3 rolls.
-		int max = Random.Range(itemAsset.minDrop, itemAsset.maxDrop + 1);
-		if(max > 0){
+		int count = Random.Range(itemAsset.minDrop, itemAsset.maxDrop + 1);
+		if(count > 0){
 			if(itemAsset.drops != null){
-                itemAsset.drops.lootTable.rdsCount = max;
+                itemAsset.drops.lootTable.rdsCount = count;
                 var enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
 
                 while (enumerator.MoveNext()){
-                    RDSItem one = enumerator.Current as RDSItem;
-                    if(one.ItemAssetId.prefab != null)
+                    RDSItem item = enumerator.Current as RDSItem;
+                    if(item.ItemAssetId.prefab != null)
                     {
-                        GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), one.ItemAssetId, 1, myZone.zoneAsset.zoneId,
+                        GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), item.ItemAssetId, 1, myZone.zoneAsset.zoneId,
                                                                     false);
                     }
                 }
