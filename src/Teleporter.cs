@@ -155,12 +155,12 @@ public class Teleporter : Objects
 
 			// Effect values above 10000 are used as pool ids; smaller values spawn nothing.
 			if((int)enableEffect > 10000){
-				GameObject exp = FastPoolManager.GetPool((int)enableEffect).FastInstantiate();
+				GameObject effect = FastPoolManager.GetPool((int)enableEffect).FastInstantiate();
 
 				Vector3 pos = myTransform.position; 
 				pos.y += 0.5f;
 
-				exp.transform.position = pos;
+				effect.transform.position = pos;
 			}
 
 			title.gameObject.SetActive(true);
