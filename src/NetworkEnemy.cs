@@ -1,21 +1,21 @@
+using UnityEngine;
+
 public class NetworkEnemy : Photon.MonoBehaviour {
-    private UnityEngine.Vector3 correctPlayerPos;
-    private UnityEngine.Quaternion correctPlayerRot;
-    public NetworkEnemy() {
-    }
+    private Vector3 correctPlayerPos;
+    private Quaternion correctPlayerRot;
     private void Update() {
         if (!photonView.isMine) {
-            base.transform.position = UnityEngine.Vector3.Lerp(base.transform.position, correctPlayerPos, UnityEngine.Time.deltaTime * 5f);
-            base.transform.rotation = UnityEngine.Quaternion.Lerp(base.transform.rotation, correctPlayerRot, UnityEngine.Time.deltaTime * 5f);
+            transform.position = Vector3.Lerp(transform.position, correctPlayerPos, Time.deltaTime * 5f);
+            transform.rotation = Quaternion.Lerp(transform.rotation, correctPlayerRot, Time.deltaTime * 5f);
         }
     }
     private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info) {
         if (stream.isWriting) {
-            stream.SendNext(base.transform.position);
-            stream.SendNext(base.transform.rotation);
+            stream.SendNext(transform.position);
+            stream.SendNext(transform.rotation);
         } else {
-            correctPlayerPos = (UnityEngine.Vector3)stream.ReceiveNext();
-            correctPlayerRot = (UnityEngine.Quaternion)stream.ReceiveNext();
+            correctPlayerPos = (Vector3)stream.ReceiveNext();
+            correctPlayerRot = (Quaternion)stream.ReceiveNext();
         }
     }
 }
