@@ -35,8 +35,8 @@ public class AdChest : LockedChest {
         IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
         while (enumerator.MoveNext()) {
             RDSItem obj = enumerator.Current as RDSItem;
-            if (obj.ItemAssetId.prefab != null) {
-                GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
+            if (obj.ItemAsset.prefab != null) {
+                GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), obj.ItemAsset, obj.ItemAsset.Quantity, zoneId, true);
             }
             if (!burst) {
                 yield return delay;

@@ -723,12 +723,12 @@ public class Enemy : Unit
 		{
 			var res = enumerator.Current as RDSItem;
 
-			if(res.ItemAssetId.prefab != null)
+			if(res.ItemAsset.prefab != null)
 			{
 				GameController.instance.dropManager.DropItem(myTransform.position, 
 				                                Random.Range(-150, 150), Random.Range(200, 250), 
-				                                             res.ItemAssetId,
-				                                             res.ItemAssetId.Quantity, 
+				                                             res.ItemAsset,
+				                                             res.ItemAsset.Quantity, 
 				                                             zoneId, unit.localDropOnly);
 			}
 		}

@@ -56,9 +56,9 @@ public class LockedChest : Objects {
         IEnumerator<rds.IRDSObject> enumerator = itemAsset.drops.lootTable.rdsResult.GetEnumerator();
         while (enumerator.MoveNext()) {
             RDSItem obj = enumerator.Current as RDSItem;
-            if (obj.ItemAssetId.prefab != null) {
-                if (!hacker || (int)obj.ItemAssetId.rarity > 500) {
-                    GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), obj.ItemAssetId, obj.ItemAssetId.Quantity, zoneId, true);
+            if (obj.ItemAsset.prefab != null) {
+                if (!hacker || (int)obj.ItemAsset.rarity > 500) {
+                    GameController.instance.dropManager.DropItem(myTransform.position, Random.Range(-150, 150), Random.Range(200, 250), obj.ItemAsset, obj.ItemAsset.Quantity, zoneId, true);
                 }
             }
             if (!burst) {

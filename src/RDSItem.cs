@@ -13,7 +13,7 @@ public class RDSItem : rds.IRDSObject
 
 	public double rdsProbability { get; set; }
 
-	public ItemAsset ItemAssetId
+	public ItemAsset ItemAsset
 	{
 		get { return item; }
 	}
