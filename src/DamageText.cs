@@ -20,7 +20,7 @@ public class DamageText : MonoBehaviour {
         pos.z = -20f;
         myTransform.position = pos;
         myTransform.DOLocalMoveY(myTransform.localPosition.y + Random.Range(1f, 1.5f), Random.Range(0.5f, 1f), false).OnComplete(KillText);
-        text.DOFade(0.5f, 2f);
+        text.DOFade(0.5f, duration);
     }
     private void KillText() {
         text.DOComplete(false);
