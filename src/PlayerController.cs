@@ -186,7 +186,7 @@ public class PlayerController : Photon.MonoBehaviour
 				// A wrong tool gets no word from the node itself, so the player is told what it needs.
 				if (!resource.Harvest(weapon) && resource.alive && (weapon == null || weapon.type != resource.itemAsset.toolType))
 				{
-					GameController.instance.hud.message.Show(GameController.instance.lang.Translate(Definitions.kNeedText).Replace("%s", GameController.instance.lang.Translate(resource.itemAsset.toolType.ToString())), false);
+					ShowNeed(GameController.instance.lang.Translate(resource.itemAsset.toolType.ToString()));
 				}
 			}
 			else if (obj != null)
@@ -202,6 +202,14 @@ public class PlayerController : Photon.MonoBehaviour
 	}
 
 	/// <summary>
+	/// Tells the player what an action needs: "Need" and the item's name.
+	/// </summary>
+	void ShowNeed(string what)
+	{
+		GameController.instance.hud.message.Show(GameController.instance.lang.Translate(Definitions.kNeedText).Replace("%s", what), false);
+	}
+
+	/// <summary>
 	/// Each shot uses one of the weapon's ammo items when it names one.
 	/// </summary>
 	void Shoot()
@@ -210,7 +218,7 @@ public class PlayerController : Photon.MonoBehaviour
 		{
 			if (!GameController.instance.hud.inventory.HaveItems(weapon.ammoLookup.id, 1))
 			{
-				GameController.instance.hud.message.Show(GameController.instance.lang.Translate(Definitions.kNeedText).Replace("%s", weapon.ammoLookup.Title), false);
+				ShowNeed(weapon.ammoLookup.Title);
 				return;
 			}
 			GameController.instance.hud.inventory.RemoveItems(weapon.ammoLookup.id, 1);
